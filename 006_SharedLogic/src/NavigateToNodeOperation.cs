@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+public class NavigateToNodeOperation : WebClientOperation
+{
+    public NavigateToNodeOperation() : base("navigateToNode")
+    {
+    }
+
+    [JsonProperty("nodeID")]
+    public string NodeID { get; set; }
+}

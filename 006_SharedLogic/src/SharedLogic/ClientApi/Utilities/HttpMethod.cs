@@ -1,0 +1,10 @@
+namespace SharedLogic.ClientApi.Utilities
+{
+	public enum HttpMethod
+	{
+		POST,
+		GET,
+		PUT,
+		DELETE
+	}
+}

@@ -1,0 +1,11 @@
+namespace SharedLogic.PlatformSpecificManagers.Interfaces
+{
+    public interface IScannerManager
+    {
+        /// <summary>
+        /// Launches the scanner after authentication; check IsScannerInstalled first.
+        /// </summary>
+        void OpenScannerOnAuthentication();
+        bool IsScannerInstalled();
+    }
+}
