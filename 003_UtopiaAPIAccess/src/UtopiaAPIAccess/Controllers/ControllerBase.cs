@@ -118,7 +118,7 @@ namespace UtopiaAPIAccess.Controllers
                 }
                 else
                 {
-                    request.Headers.Add("Authorization", "Bearer " + AuthenticationManager.Instance.AccessToken);
+                    request.Headers.Add("Authorization", "Bearer " + UtopiaAPIClient.Managers.AuthenticationManager.Instance.AccessToken);
                 }
             }
             
@@ -175,15 +175,15 @@ namespace UtopiaAPIAccess.Controllers
                     else if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
                         UnauthorizedReceived?.Invoke(this, new EventArgs());
-                        throw new UtopiaException(ExceptionTypeEnum.UnauthorizedException);
+                        throw new UtopiaException(ExceptionTypeEnum.Unauthorized);
                     }
                     else if (response.StatusCode == HttpStatusCode.InternalServerError)
                     {
-                        throw new UtopiaException(ExceptionTypeEnum.UnknownException, content);
+                        throw new UtopiaException(ExceptionTypeEnum.General, content);
                     }
                     else
                     {
-                        throw new UtopiaException(ExceptionTypeEnum.UnknownException, response?.ReasonPhrase ?? UNKNOWN_ERROR_MESSAGE);
+                        throw new UtopiaException(ExceptionTypeEnum.General, response?.ReasonPhrase ?? UNKNOWN_ERROR_MESSAGE);
                     }
                 }
             }
@@ -196,7 +196,7 @@ namespace UtopiaAPIAccess.Controllers
                     throw ex;
                 }
 
-                throw new UtopiaException(ExceptionTypeEnum.UnknownException, response?.ReasonPhrase ?? UNKNOWN_ERROR_MESSAGE);
+                throw new UtopiaException(ExceptionTypeEnum.General, response?.ReasonPhrase ?? UNKNOWN_ERROR_MESSAGE);
             }
         }
 

@@ -189,7 +189,7 @@ namespace UtopiaAPIAccess.Controllers
                 {
                     // A null or non-JSON error_description makes deserialization throw. The error
                     // is then reported as Unexpected, with the OAuth error code as its message.
-                    utopiaError = new UtopiaError(BelsaVan.Enums.ExceptionTypeEnum.Unexpected, null, oAuthResponse.error);
+                    utopiaError = new UtopiaError(BelsaVan.Enums.ExceptionTypeEnum.General, null, oAuthResponse.error);
                     
                 }
                 throw new UtopiaException(utopiaError.ErrorType, utopiaError.ErrorID, utopiaError.Message);

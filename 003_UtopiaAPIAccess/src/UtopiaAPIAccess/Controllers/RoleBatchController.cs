@@ -26,7 +26,7 @@ namespace UtopiaAPIAccess.Controllers
             // Reads use POST as well, so the list of requested items travels in the body rather
             // than the URL. This returns partially filled roles; use QueryFull when every field is
             // needed.
-            return await SendAsync<List<Role>>(HttpMethod.Post, queryString, requestBody: batchItems, 
+            return await SendAsync<List<Role>>(HttpMethod.Post, queryString, toBeJSON: batchItems, 
                 requestTimeout: requestTimeout);
         }
 
@@ -39,7 +39,7 @@ namespace UtopiaAPIAccess.Controllers
         public async Task<List<Role>> QueryFull(List<BatchItem<Role>> batchItems, TimeSpan? requestTimeout = null)
         {
             var queryString = "/QueryFull";
-            return await SendAsync<List<Role>>(HttpMethod.Post, queryString, requestBody: batchItems,
+            return await SendAsync<List<Role>>(HttpMethod.Post, queryString, toBeJSON: batchItems,
                 requestTimeout: requestTimeout);
         }
 
@@ -53,7 +53,7 @@ namespace UtopiaAPIAccess.Controllers
         {
             var queryString = "/Add";
             // Add, Update and Delete return BatchItemResponse entries rather than plain roles.
-            return await SendAsync<List<BatchItemResponse<Role>>>(HttpMethod.Post, queryString, requestBody: batchItems,
+            return await SendAsync<List<BatchItemResponse<Role>>>(HttpMethod.Post, queryString, toBeJSON: batchItems,
                 requestTimeout: requestTimeout);
         }
 
@@ -66,7 +66,7 @@ namespace UtopiaAPIAccess.Controllers
         public async Task<List<BatchItemResponse<Role>>> Update(List<BatchItem<Role>> batchItems, TimeSpan? requestTimeout = null)
         {
             var queryString = "/Update";
-            return await SendAsync<List<BatchItemResponse<Role>>>(HttpMethod.Post, queryString, requestBody: batchItems,
+            return await SendAsync<List<BatchItemResponse<Role>>>(HttpMethod.Post, queryString, toBeJSON: batchItems,
                 requestTimeout: requestTimeout);
         }
 
@@ -80,7 +80,7 @@ namespace UtopiaAPIAccess.Controllers
         public async Task<List<BatchItemResponse<Role>>> Delete(List<BatchItem<Role>> batchItems, TimeSpan? requestTimeout = null)
         {
             var queryString = "/Delete";
-            return await SendAsync<List<BatchItemResponse<Role>>>(HttpMethod.Post, queryString, requestBody: batchItems,
+            return await SendAsync<List<BatchItemResponse<Role>>>(HttpMethod.Post, queryString, toBeJSON: batchItems,
                 requestTimeout: requestTimeout);
         }
 

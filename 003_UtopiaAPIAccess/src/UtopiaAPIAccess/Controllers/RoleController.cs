@@ -54,7 +54,7 @@ namespace UtopiaAPIAccess.Controllers
         public async Task<Role> Add(Role role, TimeSpan? requestTimeout = null)
         {
             // No query string, so the role is posted to the base route itself.
-            return await SendAsync<Role>(HttpMethod.Post, requestBody: role, requestTimeout: requestTimeout);
+            return await SendAsync<Role>(HttpMethod.Post, toBeJSON: role, requestTimeout: requestTimeout);
         }
 
     }

@@ -3,8 +3,6 @@ using System.Threading.Tasks;
 using System.Net.Http;
 using BelsaVan.Utilities;
 using BelsaVan.Classes;
-using BelsaVan.ClientSystemResources;
-using BelsaVan.Serializers;
 
 namespace UtopiaAPIAccess.Controllers
 {

@@ -50,7 +50,7 @@ namespace UtopiaAPIAccess.Controllers
         public async Task<List<ActiveSession>> QueryUserSessionsAsync(int accountID, int start, int count, string applicationID, bool excludeCurrentUser, string search = null)
         {
             // The query variant sends its filters as a JSON body instead of in the URL.
-            var activeSessionRequest = new ActiveSessionQueryRequest()
+            var activeSessionRequest = new BelsaVan.Classes.ActiveSessionQueryRequest()
             {
                 Start = start,
                 Count = count,
@@ -61,7 +61,7 @@ namespace UtopiaAPIAccess.Controllers
 
             var queryString = $"{accountID}/Query";
             return await SendAsync<List<ActiveSession>>(HttpMethod.Post,
-                queryString, requestBody: activeSessionRequest);
+                queryString, toBeJSON: activeSessionRequest);
         }
 
 
@@ -77,7 +77,7 @@ namespace UtopiaAPIAccess.Controllers
             // list.
             List<long> roleIds = new List<long> { roleId };
 
-            await SendAsync(HttpMethod.Post, queryString, requestBody: roleIds);
+            await SendAsync(HttpMethod.Post, queryString, toBeJSON: roleIds);
         }
     }
 }

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Serilog;
 using SharedLogic.ClientApi.Utilities;
 using SharedLogic.Managers;
-using SharedLogic.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,13 +109,13 @@ namespace SharedLogic.ClientApi
 			HttpStatusCode code = HttpStatusCode.InternalServerError;
 			switch (e.ExceptionType)
 			{
-				case BelsaVan.Enums.ExceptionTypeEnum.AUTH_USER_NOT_AUTHENTICATED_ERROR:
+				case BelsaVan.Enums.ExceptionTypeEnum.Authentication:
 					code = HttpStatusCode.Unauthorized;
 					break;
-				case BelsaVan.Enums.ExceptionTypeEnum.GENERAL_UNEXPECTED_ERROR:
+				case BelsaVan.Enums.ExceptionTypeEnum.General:
 					code = HttpStatusCode.InternalServerError;
 					break;
-				case BelsaVan.Enums.ExceptionTypeEnum.NOT_IMPLEMENTED:
+				case BelsaVan.Enums.ExceptionTypeEnum.NotImplemented:
 					code = HttpStatusCode.NotImplemented;
 					break;
 				default:
@@ -130,7 +129,7 @@ namespace SharedLogic.ClientApi
 		{
 			if(authUser == null || authUser.UserID != (SessionManager.Instance.GetAuthUser()?.UserID ?? -1))
 			{
-				UtopiaException ex = new UtopiaException(BelsaVan.Enums.ExceptionTypeEnum.AUTH_USER_NOT_AUTHENTICATED_ERROR);
+				UtopiaException ex = new UtopiaException(BelsaVan.Enums.ExceptionTypeEnum.Authentication);
 				Log.Fatal("AUTH_USER_NOT_AUTHENTICATED_ERROR", ex);
 				throw ex;
 			}

@@ -127,7 +127,7 @@ namespace SharedLogic.Managers
                 Title = nodeModel.Name ?? "",
                 Message = "Your file was checked in successfully.",
                 NotificationStyle = NotificationStyleEnum.Success,
-                NotificationType = NotificationTypeEnum.SuccessfullyCheckedIn,
+                NotificationType = SharedLogic.Enums.NotificationTypeEnum.SuccessfullyCheckedIn,
                 NotifyExpirationTime = SharedGlobals.DEFAULT_NOTIFICATION_EXPIRATION_TIME,
                 Button1 = null,
                 Button2 = new NotificationButton()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using FileInfo = System.IO.FileInfo;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;

@@ -100,7 +100,7 @@ namespace SharedLogic.Managers
                 }
 
                 // final chunk
-                await new FileUploadController().UploadChunkAsync(node.Id, uploadIdentifier, sizeInBytes, true);
+                await new FileUploadController().UploadChunkAsync(node.Id, uploadIdentifier, sizeInBytes, true, null);
 
                 // Size and FileInfo are read back from the server so the node reflects the stored
                 // version.

@@ -8,7 +8,6 @@ using SharedLogic.PlatformSpecificManagers;
 using UtopiaAPIAccess.Controllers;
 using BelsaVan.Classes;
 using BelsaVan.Enums;
-using BelsaVan.Extensions;
 
 namespace SharedLogic.Managers
 {

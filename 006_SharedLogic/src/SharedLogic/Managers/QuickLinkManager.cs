@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using UtopiaAPIAccess.Controllers;
 using UtopiaAPIClient.Utilties;
 using BelsaVan.Classes;
-using BelsaVan.Extensions;
 using BelsaVan.Utilities;
 
 namespace SharedLogic.Managers

@@ -8,7 +8,6 @@ using UtopiaAPIAccess.Controllers;
 using UtopiaAPIClient.Managers;
 using BelsaVan.Classes;
 using BelsaVan.Enums;
-using BelsaVan.Extensions;
 using BelsaVan.Utilities;
 
 namespace SharedLogic.Managers
@@ -176,7 +175,7 @@ namespace SharedLogic.Managers
         {
             if (!IsAuthenticated)
             {
-                var utopiaException = new UtopiaException(ExceptionTypeEnum.NotAuthenticated);
+                var utopiaException = new UtopiaException(ExceptionTypeEnum.Authentication);
                 Serilog.Log.Fatal("SESSION_MANAGER_NOT_AUTHENTICATED_ERROR", utopiaException);
                 throw utopiaException;
             }

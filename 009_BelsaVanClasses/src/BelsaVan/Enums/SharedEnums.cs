@@ -881,6 +881,7 @@ namespace BelsaVan.Enums
         GDWorkspace = 16, // on shared
         ODWorkspace = 17, // on shared
         Record = 18,
+        SearchFolder = 19,
     }
 
     public enum NodeLinkStatusEnum
