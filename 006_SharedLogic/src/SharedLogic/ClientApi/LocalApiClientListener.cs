@@ -61,9 +61,9 @@ namespace SharedLogic.ClientApi
 			using var response = context.Response;
 			try
 			{
-				bool isPublicMehtod = (bool)ClientApiRouteUtilities.GetEndpoint(context.Request.Url.AbsolutePath).CustomAttributes
+				bool isPublicMehtod = (bool?)ClientApiRouteUtilities.GetEndpoint(context.Request.Url.AbsolutePath)?.CustomAttributes
 					.FirstOrDefault(a => a.AttributeType == typeof(ClientApiRoute))
-					.ConstructorArguments.FirstOrDefault(n => n.ArgumentType == typeof(bool)).Value;
+					.ConstructorArguments.FirstOrDefault(n => n.ArgumentType == typeof(bool)).Value ?? true;
 				if (isPublicMehtod)
 				{
 					if (!await RouteRequestAsync(context))
@@ -153,6 +153,11 @@ namespace SharedLogic.ClientApi
 				object m = GetAPIController(context, endpoint);
 				var args = GetEndpointParams(endpoint, context);
 				var res = endpoint.Invoke(m, args.ToArray());
+				if (res is Task task)
+				{
+					await task;
+					res = endpoint.ReturnType.IsGenericType ? endpoint.ReturnType.GetProperty("Result").GetValue(task) : null;
+				}
 				await EncodeResponseAsync(context, res);
 				return true;
 			}

@@ -48,8 +48,7 @@ namespace SharedLogic.Managers
             try
             {
                 node.OperationInProgress = true;
-                await UploadFileAsync(node, filePath, comment);
-                return true;
+                return await UploadFileAsync(node, filePath, comment);
             }
             catch (Exception e)
             {
@@ -164,10 +163,10 @@ namespace SharedLogic.Managers
             });
         }
 
-        async Task UploadFileAsync(NodeModel node, string filePath, string comment)
+        async Task<bool> UploadFileAsync(NodeModel node, string filePath, string comment)
         {
             var uploadFileResponse = await SendUploadFileRequestAsync(node.Id, filePath, comment);
-            await UploadFileAsync(node, filePath, uploadFileResponse.UploadIdentifier, uploadFileResponse.SizeInBytes);
+            return await UploadFileAsync(node, filePath, uploadFileResponse.UploadIdentifier, uploadFileResponse.SizeInBytes);
         }
 
         async Task<UploadFileResponse> SendUploadFileRequestAsync(string nodeID, string filePath, string comment)

@@ -77,7 +77,7 @@ namespace SharedLogic.Managers
             foreach (var fileItem in fileItems)
             {
                 _filesToRemoveQueue.Enqueue(fileItem);
-                FileIdentifiersStorageManager.Instance.Remove(fileItem.Path);
+                FileIdentifiersStorageManager.Instance.Remove(fileItem.Name);
             }
         }
 

@@ -45,6 +45,7 @@ namespace UtopiaWindowsDesktopClient.Classes
         public void Remove(string identifier)
         {
             FileIdentifiers.TryRemove(identifier, out _);
+            FilesWithoutIdentifier.TryRemove(identifier, out _);
         }
 
         public void Link(string identifier, string filename)
