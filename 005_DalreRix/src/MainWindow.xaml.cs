@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using CDIntfEx;
 using TorriNo;
-using TorriNo.Helpers;
 using TorriNo.Enums;
 
 namespace DalreRix
@@ -179,26 +178,26 @@ namespace DalreRix
 
         private void SetJPEGCompression(CDIntfEx.CDIntfEx printer)
         {
-            // Exactly one compression flag, or none for Indexed, is set per case; a value with no
+            // Exactly one compression flag, or none for None, is set per case; a value with no
             // case leaves the driver's flags as they were.
             switch (this.imageCompression)
             {
-                case ImageCompressionEnum.Indexed:
+                case ImageCompressionEnum.None:
                     printer.JPeg2000Compression = false;
                     printer.JPEGCompression = false;
                     printer.Color256Compression = false;
                     break;
-                case ImageCompressionEnum.ZLibHigh:
+                case ImageCompressionEnum.Bit256ColorCompression:
                     printer.JPeg2000Compression = false;
                     printer.JPEGCompression = false;
                     printer.Color256Compression = true;
                     break;
-                case ImageCompressionEnum.Jpeg2000Low:
+                case ImageCompressionEnum.JPEG2000Compression:
                     printer.JPeg2000Compression = true;
                     printer.JPEGCompression = false;
                     printer.Color256Compression = false;
                     break;
-                case ImageCompressionEnum.JpegLevelHigh:
+                case ImageCompressionEnum.JPEGCompression:
                     printer.JPeg2000Compression = false;
                     printer.JPEGCompression = true;
                     printer.Color256Compression = false;

@@ -1,3 +1,5 @@
+using SharedLogic.Utilities;
+
 namespace DalreRix
 {
     /// <summary>
