@@ -189,7 +189,7 @@ namespace UtopiaAPIAccess.Controllers
             }
             catch (Exception ex)
             {
-                // UtopiaExceptions pass through unchanged. Anything else becomes UnknownException
+                // UtopiaExceptions pass through unchanged. Anything else becomes General
                 // with the reason phrase, for example a 409 body that fails to deserialize.
                 if (ex is UtopiaException)
                 {

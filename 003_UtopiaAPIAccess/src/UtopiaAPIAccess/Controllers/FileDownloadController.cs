@@ -19,12 +19,12 @@ namespace UtopiaAPIAccess.Controllers
 
             if (!string.IsNullOrEmpty(password))
             {
-                urlExtension += $"&password={password}";
+                urlExtension += $"?password={password}";
             }
 
             if (fileVersionId.HasValue)
             {
-                urlExtension += $"&fileVersionId={fileVersionId.Value}";
+                urlExtension += (urlExtension.Contains("?") ? "&" : "?") + $"fileVersionId={fileVersionId.Value}";
             }
 
             // The stream is returned once the headers arrive, and the caller must dispose it.

@@ -188,7 +188,7 @@ namespace UtopiaAPIAccess.Controllers
                 catch (Exception)
                 {
                     // A null or non-JSON error_description makes deserialization throw. The error
-                    // is then reported as Unexpected, with the OAuth error code as its message.
+                    // is then reported as General, with the OAuth error code as its message.
                     utopiaError = new UtopiaError(BelsaVan.Enums.ExceptionTypeEnum.General, null, oAuthResponse.error);
                     
                 }
