@@ -83,6 +83,9 @@ namespace ExcelAddin
 
 		#endregion
 
+		internal Microsoft.Office.Tools.Ribbon.RibbonTab tab1;
+		internal Microsoft.Office.Tools.Ribbon.RibbonGroup ZenvivoGroup;
+		internal Microsoft.Office.Tools.Ribbon.RibbonButton btnSendTo;
 	}
 
 	[System.Diagnostics.DebuggerNonUserCode()]

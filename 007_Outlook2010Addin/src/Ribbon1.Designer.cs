@@ -147,5 +147,13 @@ namespace Outlook2010Addin
         }
 
         #endregion
+
+        // Outlook's SaveAs with no type given writes the mail in its own .msg format.
+        private const string FILE_EXTENSION = ".msg";
+
+        private System.ComponentModel.IContainer components = null;
+        internal Microsoft.Office.Tools.Ribbon.RibbonTab tab1;
+        internal Microsoft.Office.Tools.Ribbon.RibbonGroup group1;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnSendTo;
     }
 }

@@ -76,6 +76,10 @@ namespace Outlook2010Addin
             }
         }
 
+        private static ThisAddIn _ThisAddIn;
+
+        private static ThisRibbonCollection _ThisRibbonCollection;
+
         private static ThisFormRegionCollection _ThisFormRegionCollection;
     }
 
