@@ -1,4 +1,3 @@
-using UtopiaSharedResources.Utilities;
 using System;
 using Foundation;
 using AppKit;
@@ -16,12 +15,8 @@ using BellaTo.PlatformSpecificUtilities;
 using SharedLogic.PlatformSpecificManagers.Interfaces;
 using Serilog;
 using SharedLogic.Enums;
-using BellaTo.PlatformSpecificControllers;
 using BellaTo.Utilities;
-using SharedLogic.ClientApi.Responses;
-using SharedLogic.Exceptions;
 using Newtonsoft.Json;
-using SharedLogic.ClientApi.Requests;
 using BellaTo.Classes;
 
 namespace BellaTo
@@ -158,7 +153,7 @@ namespace BellaTo
         {
             try
             {
-                PendingFilesManager.Instance.ReceiveFile(new FileItem(filename, NativeSourceEnum.MacOpenWithCommand));
+                PendingFilesManager.Instance.ReceiveFile(new FileItem(filename, NativeSourceEnum.ImportToZenvivo));
 
                 return true;
             }
@@ -194,7 +189,7 @@ namespace BellaTo
             {
                 Title = "Oops... We ran into a problem",
                 Message = "An unexpected error occurred. See your error logs for more detailed information.",
-                AlertType = AlertTypeEnum.Critical,
+                AlertType = AlertTypeEnum.Error,
                 IsModal = true
             };
             // The alert is fire-and-forget, so the handler returns without waiting for the user to
@@ -395,7 +390,7 @@ namespace BellaTo
 
         /// <summary>
         /// The prompt runs on a background task so the menu action returns at once; the setting
-        /// toggles only on Accept, and any other response leaves it unchanged.
+        /// toggles only on Button1 ("Yes"), and any other response leaves it unchanged.
         /// </summary>
         private void PromptToChangeAutoCheckInSetting()
         {
@@ -405,23 +400,23 @@ namespace BellaTo
                 {
                     Title = $"Automatic Check In",
                     Message = SettingsManager.Instance.AutoCheckIn ? $"Do you want to disable automatically checking in files when when changes are detected and no other applications are using the file?" : $"Do you want checked out files to be automatically checked in when changes are detected and no other applications are using the file?",
-                    AlertType = AlertTypeEnum.Confirm,
+                    AlertType = AlertTypeEnum.Warning,
                     Button1 = new ButtonItem
                     {
                         Title = "Yes",
                         Visible = true,
-                        Type = ButtonTypeEnum.Accept
+                        Type = ButtonTypeEnum.Button1
                     },
                     Button2 = new ButtonItem
                     {
                         Title = "No",
                         Visible = true,
                         IsCancel = true,
-                        Type = ButtonTypeEnum.Cancel
+                        Type = ButtonTypeEnum.Button2
                     }
                 });
 
-                if(response.Response == ButtonTypeEnum.Accept)
+                if(response.Response == ButtonTypeEnum.Button1)
                 {
                     // Toggling relative to the value at answer time means a change made while the
                     // dialog was open is the one flipped.

@@ -151,7 +151,7 @@ namespace BellaTo.PlatformSpecificManagers
 
                 if (dialogRequest.IsModal) {
                     // Run alert modally
-                    NSModalResponse response = alert.RunModal();
+                    NSModalResponse response = (NSModalResponse)alert.RunModal();
                     // Field values are read on the main thread before the lock is released, so the
                     // awaiting caller gets them in the response.
                     displayDialogResponse = new DisplayDialogResponse(DetermineResponseEnum((int)response, dialogRequest), textField1?.StringValue, textField2?.StringValue);
@@ -401,7 +401,7 @@ namespace BellaTo.PlatformSpecificManagers
                             await DisplayAlertDialogAsync(new DisplayDialogRequest() {
                                 Title = $"Invalid Zenvivo Connection Address",
                                 Message = $"There was an error when attempting to connect to {zenvivoServerAddress}.",
-                                AlertType = AlertTypeEnum.Informational
+                                AlertType = AlertTypeEnum.Information
                             });
                         }
 

@@ -32,8 +32,8 @@ namespace BellaTo.WebClientInteropTools
             Task.Run(async () =>
             {
                 var filePaths = parameters.AllowsDirectories ?
-                    await MacDialogManager.Instance.DisplayFolderSelectDialogAsync(isMultiSelectionAllowed: parameters.AllowsMultipleSelection) :
-                    await MacDialogManager.Instance.DisplayFileSelectDialogAsync(isMultiSelectionAllowed: parameters.AllowsMultipleSelection);
+                    await MacDialogManager.Instance.DisplayFolderSelectDialogAsync(allowMultipleSelection: parameters.AllowsMultipleSelection) :
+                    await MacDialogManager.Instance.DisplayFileSelectDialogAsync(allowMultipleSelection: parameters.AllowsMultipleSelection);
 
                 // Each selected path becomes a file URL; the second argument marks it as a
                 // directory when it is not an existing file.

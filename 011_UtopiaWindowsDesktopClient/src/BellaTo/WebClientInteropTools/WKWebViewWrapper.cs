@@ -1,5 +1,4 @@
 using AppKit;
-using CoreAnimation;
 using CoreGraphics;
 using Foundation;
 using BellaTo.Classes;
