@@ -17,10 +17,10 @@ namespace UtopiaWindowsDesktopClient
     public partial class AlertDialogWindow: Window
     {
         /// <summary>
-        /// Yes is the default response if the window closes without any button or close-button
-        /// click.
+        /// Button1 is the default response if the window closes without any button or
+        /// close-button click.
         /// </summary>
-        private ButtonTypeEnum response = ButtonTypeEnum.Yes;
+        private ButtonTypeEnum response = ButtonTypeEnum.Button1;
         private readonly DisplayDialogRequest _displayDialogRequest;
 
         public AlertDialogWindow(DisplayDialogRequest displayDialogRequest)
@@ -69,15 +69,15 @@ namespace UtopiaWindowsDesktopClient
 
         private void Button1_Click(object sender, RoutedEventArgs e)
         {
-            // The reported type is fixed per position, Yes, No or Button3, ignoring the Type set
-            // on the request's buttons.
-            response = ButtonTypeEnum.Yes;
+            // The reported type is fixed per position, Button1, Button2 or Button3, ignoring the
+            // Type set on the request's buttons.
+            response = ButtonTypeEnum.Button1;
             this.Close();
         }
 
         private void Button2_Click(object sender, RoutedEventArgs e)
         {
-            response = ButtonTypeEnum.No;
+            response = ButtonTypeEnum.Button2;
             this.Close();
         }
 
@@ -91,14 +91,14 @@ namespace UtopiaWindowsDesktopClient
         {
             switch (alertType)
             {
-                case AlertTypeEnum.Info:
+                case AlertTypeEnum.Information:
                     return IconToImageSource(SystemIcons.Information);
                 case AlertTypeEnum.Warning:
                     return IconToImageSource(SystemIcons.Warning);
                 case AlertTypeEnum.Error:
                     return IconToImageSource(SystemIcons.Error);
                 default:
-                    // Only Info, Warning and Error have icons; any other value makes the
+                    // Only Information, Warning and Error have icons; any other value makes the
                     // constructor throw.
                     throw new ArgumentOutOfRangeException(nameof(alertType));
             }

@@ -110,13 +110,13 @@ namespace UtopiaWindowsDesktopClient
                         {
                             Title = "On-Premise Server Found",
                             Message = "Would you like to Connect?",
-                            AlertType = AlertTypeEnum.Info,
+                            AlertType = AlertTypeEnum.Information,
                             IsModal = true,
-                            Button1 = new ButtonItem { Title= "Yes", Visible = true, Type = ButtonTypeEnum.Yes},
-                            Button2 = new ButtonItem { Title = "No", Visible = true, IsCancel = true, Type = ButtonTypeEnum.No}
+                            Button1 = new ButtonItem { Title= "Yes", Visible = true, Type = ButtonTypeEnum.Button1},
+                            Button2 = new ButtonItem { Title = "No", Visible = true, IsCancel = true, Type = ButtonTypeEnum.Button2}
                         });
 
-                        if (response.Response == ButtonTypeEnum.Yes)
+                        if (response.Response == ButtonTypeEnum.Button1)
                         {
                             bindServerList = true;
                             this.Dispatcher.Invoke(() =>
@@ -250,7 +250,7 @@ namespace UtopiaWindowsDesktopClient
             var mainWindow = (MainWindow)Application.Current.MainWindow;
             mainWindow.ChangeDomain(preparedAddress);
 
-            await DisplayServerMessage("Server connected successfully", AlertTypeEnum.Info);
+            await DisplayServerMessage("Server connected successfully", AlertTypeEnum.Information);
 
             if (CloseOwnerWindowOnSuccessConnection)
             {

@@ -119,7 +119,7 @@ namespace UtopiaWindowsDesktopClient.Classes
                     Log.Information("Install Path: " + msiInstallerLocation);
                     // /passive shows progress only. Success means exit code 0, and Installed stays
                     // unchanged until DetectAddonInstall runs again.
-                    ProcessExtensions.ProcessResult processResult = ProcessExtensions.RunAndWaitForExit("Msiexec.exe", "/i \"" + this.msiInstallerLocation + "\" /passive");
+                    System.Diagnostics.Process processResult = ProcessExtensions.RunAndWaitForExit("Msiexec.exe", "/i \"" + this.msiInstallerLocation + "\" /passive");
                     return processResult.ExitCode == 0;
                 }
                 catch(Exception e)

@@ -12,7 +12,6 @@ using System.Net.WebSockets;
 using System.Threading.Tasks;
 using System.Windows;
 using UtopiaAPIAccess.Classes;
-using UtopiaAPIAccess.Enums;
 using UtopiaAPIAccess.Managers;
 using BelsaVan.Classes;
 using BelsaVan.Utilities;

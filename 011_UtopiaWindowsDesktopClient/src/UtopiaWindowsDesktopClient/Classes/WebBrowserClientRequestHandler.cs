@@ -30,8 +30,8 @@ namespace UtopiaWindowsDesktopClient.Classes
             // Runs the login prompt asynchronously; the callback stays pending until OK or Cancel
             // is chosen.
             Task.Run(async () => {
-                DisplayDialogResponse response = await DialogManager.Instance.DisplayTextDialogAsync(new DisplayDialogRequest() { Title = "Login", Message = "Please enter Username and Password.", AlertType = SharedLogic.Enums.AlertTypeEnum.NONE, IsTextAndSecure = true, Button1 = new ButtonItem() { Title = "Ok", Visible = true, Type = ButtonTypeEnum.OK }, Button2 = new ButtonItem() { Title = "Cancel", Visible = true, IsCancel = true, Type = ButtonTypeEnum.CANCEL }, IsModal = true });
-                if(response.Response == ButtonTypeEnum.OK)
+                DisplayDialogResponse response = await DialogManager.Instance.DisplayTextDialogAsync(new DisplayDialogRequest() { Title = "Login", Message = "Please enter Username and Password.", AlertType = SharedLogic.Enums.AlertTypeEnum.Information, IsTextAndSecure = true, Button1 = new ButtonItem() { Title = "Ok", Visible = true, Type = ButtonTypeEnum.Button1 }, Button2 = new ButtonItem() { Title = "Cancel", Visible = true, IsCancel = true, Type = ButtonTypeEnum.Button2 }, IsModal = true });
+                if(response.Response == ButtonTypeEnum.Button1)
                 {
                     // OK with an empty username or password leaves the callback unanswered, so the
                     // request stays pending.
@@ -42,7 +42,7 @@ namespace UtopiaWindowsDesktopClient.Classes
                             callback.Continue(response.Text, response.Password);
                         }
                     }
-                } else if(response.Response == ButtonTypeEnum.CANCEL)
+                } else if(response.Response == ButtonTypeEnum.Button2)
                 {
                     // The callback is disposed after use, so it is checked first to avoid calling
                     // into a released callback.

@@ -60,12 +60,12 @@ namespace UtopiaWindowsDesktopClient.Classes
         {
             IsDialogShowing = true;
             // The type is Error when the message contains "error" in any case. For example,
-            // "Upload ERROR" shows as Error and "Saved" shows as Info.
+            // "Upload ERROR" shows as Error and "Saved" shows as Information.
             await DialogManager.Instance.DisplayAlertDialogAsync(new DisplayDialogRequest
             {
                 Title = originUrl,
                 Message = messagetext,
-                AlertType = messagetext.ToLower().Contains(Error) ? AlertTypeEnum.Error : AlertTypeEnum.Info
+                AlertType = messagetext.ToLower().Contains(Error) ? AlertTypeEnum.Error : AlertTypeEnum.Information
             });
             IsDialogShowing = false;
         }

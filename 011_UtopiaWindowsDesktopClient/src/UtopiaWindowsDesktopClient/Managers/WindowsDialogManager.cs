@@ -24,8 +24,8 @@ namespace UtopiaWindowsDesktopClient.Managers
             {
                 TextDialog dialog = new TextDialog(dialogRequest);
                 dialog.ShowDialog();
-                // Any cancel maps to DialogClose, and the entered text is still returned.
-                response = new DisplayDialogResponse(dialog.IsCanceled ? ButtonTypeEnum.DialogClose : ButtonTypeEnum.DialogOk, dialog.GetText());
+                // Any cancel maps to Button2, and the entered text and password are still returned.
+                response = new DisplayDialogResponse(dialog.IsCanceled ? ButtonTypeEnum.Button2 : ButtonTypeEnum.Button1, dialog.GetText(), dialog.GetPasswordText());
             });
 
             return response;
@@ -104,7 +104,7 @@ namespace UtopiaWindowsDesktopClient.Managers
             {
                 case AlertTypeEnum.Warning:
                     return MessageBoxImage.Hand;
-                case AlertTypeEnum.Notification:
+                case AlertTypeEnum.Information:
                     return MessageBoxImage.Asterisk;
                 case AlertTypeEnum.Error:
                     return MessageBoxImage.Exclamation;

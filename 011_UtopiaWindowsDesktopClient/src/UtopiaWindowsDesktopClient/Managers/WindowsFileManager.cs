@@ -153,7 +153,7 @@ namespace UtopiaWindowsDesktopClient.Managers
                 {
                     await WaitForFileLockAsync(filePath);
 
-                    var fileItem = new FileItem(filePath, NativeSourceEnum.ImportFolder);
+                    var fileItem = new FileItem(filePath, NativeSourceEnum.ImportToZenvivo);
                     // On a duplicate path TryAdd fails silently, yet the item is still passed to
                     // PendingFilesManager.
                     _importedFilesQueued.TryAdd(filePath, fileItem);

@@ -36,7 +36,7 @@ namespace UtopiaWindowsDesktopClient.Managers
             {
                 NotificationManager.Show(notificationRequest.Title,
                     notificationRequest.Message, 
-                    NotificationRequestWindowsExtension.ConvertEnumToNotificationType(notificationRequest.NotificationType), 
+                    NotificationRequestWindowsExtension.ConvertEnumToNotificationType(notificationRequest.NotificationStyle), 
                     expirationTime: notificationRequest.NotifyExpirationTime, 
                     onClick:notificationRequest.OnClick, 
                     onClose: () => OnNotificationClose(notificationRequest),

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using UtopiaWindowsDesktopClient.Classes;
-using UtopiaWindowsDesktopClient.Windows;
 
 namespace UtopiaWindowsDesktopClient.Utilities
 {

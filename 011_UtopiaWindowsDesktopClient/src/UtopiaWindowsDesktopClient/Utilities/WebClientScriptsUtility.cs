@@ -67,8 +67,8 @@ namespace UtopiaWindowsDesktopClient.Utilities
                         clientInterop.downloadSystemLogs(apiOperation.fileContent);
                     break;
                 case 'clientOnLogout':
-                    if (clientInterop.onLogout)
-                        clientInterop.onLogout();
+                    if (clientInterop.onLogOut)
+                        clientInterop.onLogOut();
                     break;
                 case 'clientFileUpload':
                     clientInterop.fileUpload(JSON.stringify(apiOperation.node), apiOperation.fileGuid, apiOperation.fileUploadIdentifier);

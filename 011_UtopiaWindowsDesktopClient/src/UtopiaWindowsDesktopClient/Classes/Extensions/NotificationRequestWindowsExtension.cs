@@ -5,13 +5,13 @@ namespace UtopiaWindowsDesktopClient.Classes.Extensions
 {
     public static class NotificationRequestWindowsExtension
     {
-        public static Notification.Wpf.NotificationType ConvertEnumToNotificationType(this NotificationTypeEnum notificationTypeEnum)
+        public static Notification.Wpf.NotificationType ConvertEnumToNotificationType(this NotificationStyleEnum notificationStyleEnum)
         {
-            // WARNING maps to the Success style; unknown values fall back to a plain notification.
-            if(notificationTypeEnum == NotificationTypeEnum.WARNING)
+            // Warning maps to the Success style; other styles fall back to a plain notification.
+            if(notificationStyleEnum == NotificationStyleEnum.Warning)
             {
                 return Notification.Wpf.NotificationType.Success;
-            } else if(notificationTypeEnum == NotificationTypeEnum.ERROR)
+            } else if(notificationStyleEnum == NotificationStyleEnum.Error)
             {
                 return Notification.Wpf.NotificationType.Error;
             } else
