@@ -91,6 +91,7 @@ namespace BellaTo
                 PlatformSpecificManagerProvider<INotificationManager>.Initialize(MacNotificationManager.Instance);
 				PlatformSpecificManagerProvider<IScannerManager>.Initialize(new MacScannerManager());
 
+				CheckOutManager.Initialize();
 				CheckedOutFilesManager.Initialize();
 				WatchFolderManager.Initialize();
 

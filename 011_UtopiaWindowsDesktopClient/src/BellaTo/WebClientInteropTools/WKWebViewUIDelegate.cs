@@ -37,7 +37,7 @@ namespace BellaTo.WebClientInteropTools
 
                 // Each selected path becomes a file URL; the second argument marks it as a
                 // directory when it is not an existing file.
-                InvokeOnMainThread(() => { completionHandler(filePaths.Select(i => new NSUrl(i, File.Exists(i))).ToArray()); });
+                InvokeOnMainThread(() => { completionHandler(filePaths.Select(i => new NSUrl(i, !File.Exists(i))).ToArray()); });
             });
         }
 
@@ -90,9 +90,9 @@ namespace BellaTo.WebClientInteropTools
 
                 var dialogResponse = await DialogManager.Instance.DisplayAlertDialogAsync(displayAlertRequest);
 
-                // Only Button2 counts as confirmation; any other response returns false. Unlike
-                // the alert, this handler is not marshalled to the main thread.
-                completionHandler(dialogResponse.Response == ButtonTypeEnum.Button2);
+                // Only Button1 ("Ok") counts as confirmation; any other response returns false.
+                // Unlike the alert, this handler is not marshalled to the main thread.
+                completionHandler(dialogResponse.Response == ButtonTypeEnum.Button1);
             });
         }
 
