@@ -6,12 +6,12 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using Zenvivo.TestSupport;
 
 // BellaTo's local API listens on the fixed port 9876, so no two BellaTo processes may run at once.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,16 +20,14 @@ namespace BellaTo.Tests
 {
     /// <summary>
     /// Starts the server replacement (stubs/UtopiaServer) under Mono on a free loopback port with a
-    /// temp content folder, as tests/UtopiaAPIAccess.Tests/ServerFixture.cs does; optionally from a
+    /// temp content folder (tests/Shared/ServerProcess.cs); optionally from a
     /// seed whose account requires file version comments (that seed has no installer files).
     /// </summary>
     public sealed class Server : IDisposable
     {
         public const string Alice = "alice@example.test";
         private static readonly HttpClient Http = new HttpClient();
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "zv-bellato-server-" + Guid.NewGuid().ToString("N"));
-        private readonly Process _process;
-        private bool _disposed;
+        private readonly ServerProcess _process;
 
         public Server() : this(false)
         {
@@ -37,40 +35,18 @@ namespace BellaTo.Tests
 
         internal Server(bool fileVersionCommentRequired)
         {
+            var folder = Path.Combine(Path.GetTempPath(), "zv-bellato-server-" + Guid.NewGuid().ToString("N"));
             var seed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json");
-            Directory.CreateDirectory(_folder);
+            Directory.CreateDirectory(folder);
             if (fileVersionCommentRequired)
             {
                 var text = File.ReadAllText(seed).Replace("\"fileVersionCommentRequired\": false", "\"fileVersionCommentRequired\": true");
-                File.WriteAllText(seed = Path.Combine(_folder, "seed.json"), text);
+                File.WriteAllText(seed = Path.Combine(folder, "seed.json"), text);
             }
-            var port = FreePort();
-            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UtopiaServer.exe");
-            _process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" {port} \"{Path.Combine(_folder, "content")}\" \"{seed}\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true
-            });
-            var line = _process.StandardOutput.ReadLineAsync();
-            if (!line.Wait(30000) || line.Result == null || !line.Result.StartsWith("listening on"))
-            {
-                Dispose();
-                throw new InvalidOperationException("The server replacement did not start.");
-            }
-            Url = $"http://127.0.0.1:{port}";
+            _process = new ServerProcess(folder, seed);
         }
 
-        public string Url { get; }
-
-        public static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
+        public string Url => _process.Url;
 
         /// <summary>The token answer (access_token, refresh_token, ...) for a form of the token endpoint.</summary>
         public JObject Token(string form)
@@ -99,28 +75,7 @@ namespace BellaTo.Tests
         /// <summary>The current bytes of a file node, as text.</summary>
         public string Content(string id, JObject token) => Call(HttpMethod.Get, $"api/FileDownload/{id}/{JsonConvert.DeserializeObject<string>(Call(HttpMethod.Post, "api/OneTimeToken", token, new { }))}", token);
 
-        public void Dispose()
-        {
-            if (_disposed)
-            {
-                return;
-            }
-            _disposed = true;
-            // The server stops when its input ends.
-            _process.StandardInput.Close();
-            if (!_process.WaitForExit(5000))
-            {
-                _process.Kill();
-            }
-            _process.Dispose();
-            try
-            {
-                Directory.Delete(_folder, true);
-            }
-            catch (IOException)
-            {
-            }
-        }
+        public void Dispose() => _process.Dispose();
     }
 
     /// <summary>

@@ -14,6 +14,7 @@ using UtopiaAPIAccess.Managers;
 using UtopiaAPIClient.Controllers;
 using UtopiaAPIClient.Managers;
 using Xunit;
+using Zenvivo.TestSupport;
 using static UtopiaAPIAccess.Tests.ServerFixture;
 
 namespace UtopiaAPIAccess.Tests
@@ -220,7 +221,7 @@ namespace UtopiaAPIAccess.Tests
         {
             Assert.True(await new SystemResourceController().CheckConfigurationAsync());
             var url = EndpointSettingsManager.Instance.UtopiaEndpointUrl;
-            EndpointSettingsManager.Instance.UtopiaEndpointUrl = "http://127.0.0.1:" + FreePort();
+            EndpointSettingsManager.Instance.UtopiaEndpointUrl = "http://127.0.0.1:" + ServerProcess.FreePort();
             try
             {
                 Assert.False(await new SystemResourceController().CheckConfigurationAsync());

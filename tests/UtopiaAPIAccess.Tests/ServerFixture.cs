@@ -1,11 +1,9 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using UtopiaClientSharedResources.Configuration;
+using Zenvivo.TestSupport;
 
 namespace UtopiaAPIAccess.Tests
 {
@@ -22,7 +20,7 @@ namespace UtopiaAPIAccess.Tests
         public const string BobPassword = "Bob-Pass-1";
 
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "zv-api-tests-" + Guid.NewGuid().ToString("N"));
-        private readonly Process _server;
+        private readonly ServerProcess _server;
 
         public ServerFixture()
         {
@@ -30,52 +28,12 @@ namespace UtopiaAPIAccess.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_folder, "config"));
             Directory.CreateDirectory(SystemConfiguration.AppDataFolderPath);
 
-            var port = FreePort();
-            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UtopiaServer.exe");
-            _server = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" {port} \"{Path.Combine(_folder, "content")}\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true
-            });
-            var line = Task.Run(() => _server.StandardOutput.ReadLine());
-            if (!line.Wait(30000) || line.Result == null || !line.Result.StartsWith("listening on"))
-            {
-                Dispose();
-                throw new InvalidOperationException("The server replacement did not start: " + (line.IsCompleted ? line.Result : "timeout"));
-            }
-
-            var url = $"http://127.0.0.1:{port}";
-            File.WriteAllText(Path.Combine(SystemConfiguration.AppDataFolderPath, "ServerEndpoint.json"), JsonConvert.SerializeObject(new { Url = url, UtopiaUrl = url }));
-        }
-
-        public static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            _server = new ServerProcess(_folder);
+            File.WriteAllText(Path.Combine(SystemConfiguration.AppDataFolderPath, "ServerEndpoint.json"), JsonConvert.SerializeObject(new { Url = _server.Url, UtopiaUrl = _server.Url }));
         }
 
         public Task LoginAsync(string user, string password) => UtopiaAPIClient.Managers.AuthenticationManager.Instance.AuthenticateAsync(user, password, null, null, false);
 
-        public void Dispose()
-        {
-            // The server stops when its input ends.
-            _server.StandardInput.Close();
-            if (!_server.WaitForExit(5000))
-            {
-                _server.Kill();
-            }
-            _server.Dispose();
-            try
-            {
-                Directory.Delete(_folder, true);
-            }
-            catch (IOException)
-            {
-            }
-        }
+        public void Dispose() => _server.Dispose();
     }
 }
