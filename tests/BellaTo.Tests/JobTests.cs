@@ -143,7 +143,7 @@ namespace BellaTo.Tests
                     // The watcher offers an edited, released file for check-in.
                     File.WriteAllText(budget, "edited");
                     app.ReadUntil("NOTIFY: ReadyForCheckIn_110");
-                Assert.Contains("TEXT: Your file is available for check in.", app.ReadUntil("ACTION:"));
+                    Assert.Contains("TEXT: Your file is available for check in.", app.ReadUntil("ACTION:"));
                     app.Answer("MENU Enable Automatic Check In", "ASK: ALERT");
                     app.Send("Yes");
                     File.WriteAllText(budget, "edited again");

@@ -1,28 +1,12 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
+using Zenvivo.TestSupport;
 
 namespace SharedLibraries.Tests
 {
     public class BrilaTroTests
     {
-        private static void RunBrilaTro(string registryPath, string argument)
-        {
-            var startInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BrilaTro.exe") + "\" " + argument)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            };
-            startInfo.EnvironmentVariables["MONO_REGISTRY_PATH"] = registryPath;
-            using (var process = Process.Start(startInfo))
-            {
-                process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(60000));
-                Assert.Equal(0, process.ExitCode);
-            }
-        }
-
         private static string FindKey(string registryPath, string keyName)
         {
             foreach (var directory in Directory.GetDirectories(registryPath, "*", SearchOption.AllDirectories))
@@ -42,7 +26,7 @@ namespace SharedLibraries.Tests
             var registryPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(registryPath);
 
-            RunBrilaTro(registryPath, "");
+            BrilaTroProcess.Run(registryPath);
 
             var schemeKey = FindKey(registryPath, "ZENVIVO");
             Assert.NotNull(schemeKey);
@@ -54,7 +38,7 @@ namespace SharedLibraries.Tests
             Assert.Contains("%1", command);
             Assert.NotNull(FindKey(registryPath, "Zenvivo App Dispatcher.exe"));
 
-            RunBrilaTro(registryPath, "uninstall");
+            BrilaTroProcess.Run(registryPath, "uninstall");
 
             Assert.Null(FindKey(registryPath, "ZENVIVO"));
             Assert.Null(FindKey(registryPath, "Zenvivo App Dispatcher.exe"));

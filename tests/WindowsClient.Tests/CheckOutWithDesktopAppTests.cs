@@ -1,8 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using UtopiaWindowsDesktopClient.Utilities;
 using Xunit;
+using Zenvivo.TestSupport;
 
 namespace WindowsClient.Tests
 {
@@ -22,17 +22,7 @@ namespace WindowsClient.Tests
             {
                 Assert.False(CheckOutWithDesktopAppUtility.HasValidCheckOutWithDesktopAppRegistryKeys);
 
-                var startInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BrilaTro.exe") + "\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true
-                };
-                startInfo.EnvironmentVariables["MONO_REGISTRY_PATH"] = registryPath;
-                using (var process = Process.Start(startInfo))
-                {
-                    process.StandardOutput.ReadToEnd();
-                    Assert.True(process.WaitForExit(60000));
-                }
+                BrilaTroProcess.Run(registryPath);
 
                 Assert.True(CheckOutWithDesktopAppUtility.HasValidCheckOutWithDesktopAppRegistryKeys);
             }
