@@ -199,12 +199,17 @@ namespace BellaTo.Tests
                 App.Eventually(() => !File.Exists(Path.Combine(watch, "budget.txt")));
 
                 // A cancelled upload is offered again; deleting it removes it from the watch folder.
-                File.WriteAllBytes(Path.Combine(watch, "big.bin"), new byte[2000000]);
+                // The upload starts on a worker thread, so the page repeats its cancel until the
+                // upload, once registered, stops between chunks.
+                File.WriteAllBytes(Path.Combine(watch, "big.bin"), new byte[20000000]);
                 pending = JObject.Parse(PostedOperation(app.WaitFor("\"Name\":\"big.bin\"")))["fileItems"][0];
-                upload = JArray.Parse(_server.Call(HttpMethod.Post, "api/FileUpload", token, new[] { new { nodeID = "110", length = 2000000 } }))[0];
+                upload = JArray.Parse(_server.Call(HttpMethod.Post, "api/FileUpload", token, new[] { new { nodeID = "110", length = 20000000 } }))[0];
                 app.Post("FILE_UPLOAD", new { node = _server.Node("110", token), pendingFileId = pending["Id"], fileUploadIdentifier = upload["uploadIdentifier"] });
-                app.Send("CANCEL_UPLOAD " + upload["uploadIdentifier"]);
-                app.WaitFor("\"Id\":\"" + pending["Id"] + "\"");
+                var offeredAgain = Task.Run(() => app.WaitFor("\"Id\":\"" + pending["Id"] + "\""));
+                while (!offeredAgain.Wait(10))
+                {
+                    app.Send("CANCEL_UPLOAD " + upload["uploadIdentifier"]);
+                }
                 Assert.Equal("new budget", _server.Content("110", token));
                 app.Send("DELETE_PENDING_FILE " + pending["Id"]);
                 App.Eventually(() => !File.Exists(Path.Combine(watch, "big.bin")));
