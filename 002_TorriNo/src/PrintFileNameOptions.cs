@@ -4,8 +4,8 @@ namespace TorriNo
 {
     /// <summary>
     /// How the printer names the files it writes: the parts combined with OR are stored as the
-    /// "Options" DWord in the printer's registry key, and PreventDuplicateFileNames goes to the
-    /// driver's FileNameOptionsEx.
+    /// "Options" DWord in the printer's registry key, and PreventDuplicateFileNames, the driver's
+    /// AddIdNumber flag, goes to the driver's FileNameOptionsEx.
     /// </summary>
     [Flags]
     public enum PrintFileNameOptions
@@ -16,6 +16,6 @@ namespace TorriNo
         DayOfMonth = 0x08,
         DocumentName = 0x10,
         ThreeDigitCounter = 0x20,
-        PreventDuplicateFileNames = 0x40,
+        PreventDuplicateFileNames = (int)Enums.FileNameOptionsEnum.AddIdNumber,
     }
 }

@@ -117,6 +117,20 @@ namespace BellaTo.Tests
                 Assert.Contains("setStoreAreaProfile", app.WaitFor("\"profileName\":\"Invoice\""));
                 Assert.Equal("\"Scanner is not installed.\"", App.LocalApi(HttpMethod.Post, "api/OpenScanner").Value);
 
+                // Once the scanner is installed, a request after the login opens it at once.
+                const string scanner = "/Applications/Zenvivo Scanner.app";
+                bool hadApplications = Directory.Exists("/Applications");
+                Directory.CreateDirectory(scanner);
+                try
+                {
+                    Assert.Equal(HttpStatusCode.OK, App.LocalApi(HttpMethod.Post, "api/OpenScanner").Key);
+                    Assert.Equal("OPEN: " + scanner, app.ReadUntil("OPEN:").Last());
+                }
+                finally
+                {
+                    Directory.Delete(hadApplications ? scanner : "/Applications", true);
+                }
+
                 // The async route answers only when the check-out has ended, here with its error
                 // dialog for an unknown node.
                 var checkOut = Task.Run(() => App.LocalApi(HttpMethod.Post, "api/CheckOutNode", null, "\"999\""));

@@ -90,8 +90,8 @@ namespace UtopiaWindowsDesktopClient
         }
 
         /// <summary>
-        /// Outlook items can be dropped (they are saved first); this app's own drag marker cannot.
-        /// Anything else is left to the browser.
+        /// Outlook items can be dropped (they are saved first); this app's own drags (its marker or
+        /// its virtual files) cannot. Anything else is left to the browser.
         /// </summary>
         private void Window_PreviewDragOver(object sender, DragEventArgs e)
         {
@@ -102,6 +102,7 @@ namespace UtopiaWindowsDesktopClient
                     e.Handled = true;
                     break;
                 case DropType.Internal:
+                case DropType.InternalVirtual:
                     e.Effects = DragDropEffects.None;
                     e.Handled = true;
                     break;
@@ -132,6 +133,7 @@ namespace UtopiaWindowsDesktopClient
                     }
                     break;
                 case DropType.Internal:
+                case DropType.InternalVirtual:
                     e.Handled = true;
                     break;
             }

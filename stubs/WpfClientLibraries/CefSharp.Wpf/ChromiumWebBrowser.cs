@@ -19,13 +19,11 @@ namespace CefSharp.Wpf
             DependencyProperty.Register(nameof(Address), typeof(string), typeof(ChromiumWebBrowser),
                 new PropertyMetadata(null, (d, e) => ((ChromiumWebBrowser)d).Content = e.NewValue));
 
-        private readonly StandInFrame mainFrame;
         private readonly StandInBrowser browser;
 
         public ChromiumWebBrowser()
         {
-            mainFrame = new StandInFrame();
-            browser = new StandInBrowser(mainFrame);
+            browser = new StandInBrowser(new StandInFrame());
         }
 
         public string Address
@@ -48,13 +46,13 @@ namespace CefSharp.Wpf
 
         public IBrowser GetBrowser() => browser;
 
-        public IFrame GetMainFrame() => mainFrame;
-
         /// <summary>
-        /// Called when a drag starts inside the page; the real control starts a system drag here.
+        /// Called when a drag starts inside the page; the real control starts a system drag here and
+        /// answers whether the drag was handled. Without an engine no drag is started.
         /// </summary>
-        protected virtual void StartDragging(IDragData dragData, DragOperationsMask allowedOps, int x, int y)
+        protected virtual bool StartDragging(IDragData dragData, DragOperationsMask allowedOps, int x, int y)
         {
+            return false;
         }
 
         public void Dispose()

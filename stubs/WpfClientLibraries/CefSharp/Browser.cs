@@ -15,7 +15,14 @@ namespace CefSharp
         IRenderProcessMessageHandler RenderProcessMessageHandler { get; set; }
         void Load(string url);
         IBrowser GetBrowser();
-        IFrame GetMainFrame();
+    }
+
+    public static class WebBrowserExtensions
+    {
+        public static IFrame GetMainFrame(this IWebBrowser browser)
+        {
+            return browser.GetBrowser().MainFrame;
+        }
     }
 
     public interface IBrowser

@@ -14,7 +14,6 @@ namespace BellaTo.PlatformSpecificManagers
 
         private bool _onAuthenticatedHasBeenCalledThisSession;
         private bool _openScannerRequestedWhileUnauthenticated;
-        private bool _subscribedToOnAuthenticated;
 
         public void OpenScannerOnAuthentication()
         {
@@ -25,11 +24,6 @@ namespace BellaTo.PlatformSpecificManagers
             else
             {
                 _openScannerRequestedWhileUnauthenticated = true;
-                if (!_subscribedToOnAuthenticated)
-                {
-                    _subscribedToOnAuthenticated = true;
-                    SessionManager.Instance.OnAuthenticated += OnAuthenticated;
-                }
             }
         }
 

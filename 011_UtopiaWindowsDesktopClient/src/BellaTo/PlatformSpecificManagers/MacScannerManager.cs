@@ -1,6 +1,7 @@
 using SharedLogic.PlatformSpecificManagers.Interfaces;
 using Foundation;
 using AppKit;
+using SharedLogic.Managers;
 using System.Runtime;
 
 namespace BellaTo.PlatformSpecificManagers
@@ -8,10 +9,12 @@ namespace BellaTo.PlatformSpecificManagers
     public partial class MacScannerManager : IScannerManager
     {
         /// <summary>
-        /// This class contributes no behaviour here.
+        /// Subscribes when created, as WindowsScannerManager does, so a login before the first
+        /// scanner request is seen.
         /// </summary>
         public MacScannerManager()
         {
+            SessionManager.Instance.OnAuthenticated += OnAuthenticated;
         }
     }
 }

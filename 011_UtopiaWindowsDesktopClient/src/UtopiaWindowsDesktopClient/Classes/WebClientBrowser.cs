@@ -18,16 +18,16 @@ namespace UtopiaWindowsDesktopClient.Classes
     /// </summary>
     public class WebClientBrowser : ChromiumWebBrowser
     {
-        protected override void StartDragging(IDragData dragData, DragOperationsMask allowedOps, int x, int y)
+        protected override bool StartDragging(IDragData dragData, DragOperationsMask allowedOps, int x, int y)
         {
             UtopiaDragData utopiaDragData = ReadUtopiaDragData(dragData.FragmentText);
             if (utopiaDragData == null)
             {
-                base.StartDragging(dragData, allowedOps, x, y);
-                return;
+                return base.StartDragging(dragData, allowedOps, x, y);
             }
 
             Dispatcher.InvokeAsync(async () => await DragNodesAsync(utopiaDragData, x, y));
+            return true;
         }
 
         private static UtopiaDragData ReadUtopiaDragData(string text)
@@ -57,7 +57,7 @@ namespace UtopiaWindowsDesktopClient.Classes
             try
             {
                 IEnumerable<string> quotedIds = dragData.GetDragNodeIDs().Select(id => JsonConvert.ToString(id));
-                JavascriptResponse response = await GetMainFrame().EvaluateScriptAsync(WebClientScriptsUtility.GetNodesFromIdsScript(quotedIds));
+                JavascriptResponse response = await this.GetMainFrame().EvaluateScriptAsync(WebClientScriptsUtility.GetNodesFromIdsScript(quotedIds));
                 if (response.Success && response.Result is string nodesJson)
                 {
                     List<NodeModel> models = JsonConvert.DeserializeObject<List<NodeModel>>(nodesJson).Where(model => model != null).ToList();

@@ -6,12 +6,12 @@ namespace UtopiaWindowsDesktopClient.Managers
     public class WindowsHostConnectionManager : HostConnectionManager
     {
         /// <summary>
-        /// Shutdown is synchronous, so the returned task is already complete.
+        /// Shutdown must run on the UI thread, so it is handed to the dispatcher; the returned task
+        /// completes once it has run.
         /// </summary>
         public override Task ShutDownAppAsync()
         {
-            App.Current.Shutdown();
-            return Task.CompletedTask;
+            return App.Current.Dispatcher.InvokeAsync(() => App.Current.Shutdown()).Task;
         }
     }
 }
