@@ -32,6 +32,7 @@ namespace ExcelAddin
 				// the same name is deleted first.
 				if (File.Exists(newPath)) File.Delete(newPath);
 				File.Copy(path, newPath);
+				File.Delete(path);
 				ZenvivoWindowsCommunicationUtilities.StartStoreProcess();
 			}
 			catch (Exception exception)
@@ -75,7 +76,7 @@ namespace ExcelAddin
 					extension = ".mht";
 					break;
 				case XlFileFormat.xlTemplate:
-					extension = ".xltx";
+					extension = ".xlt";
 					break;
 				case XlFileFormat.xlOpenXMLTemplateMacroEnabled:
 					extension = ".xltm";

@@ -149,7 +149,7 @@ namespace TorriNo
 
                 AmyuniResources.PrinterName.log("Printer Name:");
                 "Install Driver".log();
-                Process p = new Process();
+                using Process p = new Process();
                 p.StartInfo.FileName = sDriverPath;
                 p.StartInfo.Arguments = parameters;
                 p.StartInfo.WorkingDirectory = Path.GetDirectoryName(sDriverPath);
@@ -163,11 +163,12 @@ namespace TorriNo
                     Thread.Sleep(MsWaitInterval);
                     timer += MsWaitInterval;
 
-                    ProgressChanged(30 + ((timer / 1000) / SecondsToWait) * 15);
+                    ProgressChanged(30 + (timer / 1000) * 15 / SecondsToWait);
 
                     if ((timer / 1000) >= SecondsToWait)
                     {
                         logs.log("Driver install timed out");
+                        p.Kill();
                         OnError(StringExt.GetStringFromResource("PrinterInstallErrorTimeOutInstall"));
                         return false;
                     }
@@ -227,8 +228,9 @@ namespace TorriNo
             catch (COMException ex)
             {
                 ex.log("Com Error occurred");
-                // After the retry, execution falls through to the registry step below.
-                CleanAndRestore();
+                // The retried install gives the result; this uninitialised interface is not used
+                // further.
+                return CleanAndRestore();
             }
             catch (Exception ex)
             {
@@ -281,7 +283,7 @@ namespace TorriNo
             try
             {
                 System.Console.WriteLine("Stopping Spooler");
-                ServiceController pSC = new ServiceController("Spooler");
+                using ServiceController pSC = new ServiceController("Spooler");
                 pSC.Stop();
                 // TimeSpan(0, 0, MsWaitInterval) is 100 seconds; a timeout or missing rights lands
                 // in the catch and is only logged.
@@ -298,18 +300,18 @@ namespace TorriNo
             }
         }
 
-        private static void CleanAndRestore()
+        private static bool CleanAndRestore()
         {
             "Start clean and restore".log();
             // InstallPrinter below can reach this again through ConfigurePrinterInstallation; the
             // flag stops a second retry.
             if (!FirstTry)
-                return;
+                return false;
 
             FirstTry = false;
             RestartPrinterSpool();
             RegistryAlterations.DeleteAllPrinterConfigurationRegistryValues();
-            InstallPrinter();
+            return InstallPrinter();
         }
 
         private static bool RunPrinterUninstaller()
@@ -326,7 +328,7 @@ namespace TorriNo
                 ProgressChanged(25);
                 StatusChanged(StringExt.GetStringFromResource("PrinterInstallStatusDriverUninstall"));
 
-                Process p = new Process();
+                using Process p = new Process();
                 p.StartInfo.FileName = pDriverPath;
                 p.StartInfo.Arguments = pParameters;
                 p.StartInfo.WorkingDirectory = Path.GetDirectoryName(pDriverPath);
@@ -344,6 +346,7 @@ namespace TorriNo
 
                     if ((timer / 1000) >= SecondsToWait)
                     {
+                        p.Kill();
                         OnError(StringExt.GetStringFromResource("PrinterInstallErrorTimeOutUninstall"));
                         return false;
                     }

@@ -12,7 +12,7 @@ namespace TorriNo
         iConcat = 0x4, 
         sEmbedFonts = 0x10, 
         lExportToRtf = 0x8000000, 
-        lExportToTIFF = 0x8000000, 
+        lExportToTIFF = 0x20000000, 
         JPEGExport = 0x10000000,
         FullEmbed = 0x200,  
         MultilingualSupport = 0x80, 

@@ -73,9 +73,10 @@ namespace TorriNo
             }
             catch (Exception ex)
             {
-                // Failures are only logged, so the install carries on and can still report
-                // success.
+                // Rethrown after logging, so an install that leaves the printer on its old port
+                // reports failure.
                 DebugLogger.WriteException(ex);
+                throw;
             }
         }
 
@@ -135,8 +136,8 @@ namespace TorriNo
             try
             {
                 PropertyInfo[] props = typeof(ManagementObject).GetProperties();
-                // Put writes the changed property back through WMI; failures are logged, not
-                // thrown.
+                // Put writes the changed property back through WMI; failures are logged and
+                // rethrown.
                 managementObject[name] = value;
                 managementObject.Put();
             }
@@ -144,6 +145,7 @@ namespace TorriNo
             {
 
                 DebugLogger.WriteException(ex);
+                throw;
             }
         }
 

@@ -90,23 +90,27 @@ namespace DalreRix
                     }
                 } while (bGetOut);
 
-                // The first tracked file is the original and is also the merge target.
+                // The first tracked file is the original and is also the merge target. A failed
+                // merge ends the job, leaving every print job in the printer's folder.
                 if (filesTracked.Count > 1)
                 {
-                    ConcatenateFiles(filePath, filesTracked);
+                    if (!ConcatenateFiles(filePath, filesTracked))
+                        return;
                 }
 
                 EnhancePdf(filePath);
             }
 
-            CheckAndMoveFinalPdfToTeldarix(filenametemp);
+            // A file that could not be moved is not handed to the client.
+            if (!CheckAndMoveFinalPdfToTeldarix(filenametemp))
+                return;
 
             ZenvivoWindowsCommunicationUtilities.StartStoreProcess();
 
             ShutdownApp();
         }
 
-        private void CheckAndMoveFinalPdfToTeldarix(FileInfo finfo)
+        private bool CheckAndMoveFinalPdfToTeldarix(FileInfo finfo)
         {
             try
             {
@@ -125,11 +129,13 @@ namespace DalreRix
 
                 // Moves filePath rather than finfo, which is the same file built from it.
                 File.Move(filePath, destinationPath);
+                return true;
             }
             catch (Exception ex)
             {
                 DebugLogger.WriteExceptionWithComments(ex, "Error while trying to move pdf to online folder.");
                 ShutdownApp();
+                return false;
             }
         }
 
@@ -167,7 +173,7 @@ namespace DalreRix
             return Path.Combine(Path.GetDirectoryName(baseDestinationPath), $"{Path.GetFileNameWithoutExtension(baseDestinationPath)} ({fileIdentifier}){Path.GetExtension(baseDestinationPath)}");
         }
 
-        private void ConcatenateFiles(string filePath, List<FileInfo> filesTracked)
+        private bool ConcatenateFiles(string filePath, List<FileInfo> filesTracked)
         {
             try
             {
@@ -183,11 +189,13 @@ namespace DalreRix
                 }
 
                 tempdoc.Save(filePath);
+                return true;
             }
             catch (Exception ex)
             {
                 DebugLogger.WriteExceptionWithComments(ex, "Error while trying to concatenate pdfs");
                 ShutdownApp();
+                return false;
             }
         }
 

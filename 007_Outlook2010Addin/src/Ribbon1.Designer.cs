@@ -45,6 +45,7 @@ namespace Outlook2010Addin
                 File.Delete(aDestFileName);
 
             File.Copy(aTempFile, aDestFileName);
+            File.Delete(aTempFile);
 
             ZenvivoWindowsCommunicationUtilities.StartStoreProcess();
         }

@@ -36,9 +36,11 @@ namespace BrilaTro
                 // arguments.
                 shellKey.SetValue(string.Empty, $"\"{System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location)}\\Zenvivo App Dispatcher.exe\" \"%1\"");
                 shellKey.Close();
+                protocolKey.Close();
 
                 var appDispatcher = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Classes\Applications\Zenvivo App Dispatcher.exe");
                 appDispatcher.SetValue("FriendlyAppName", "Zenvivo Desktop App");
+                appDispatcher.Close();
 
                 Console.WriteLine("Zenvivo Desktop App Checkout Complete!");
             }

@@ -75,6 +75,28 @@ namespace UtopiaAPIAccess.Tests
         }
 
         [Fact]
+        public async Task TokenEndpointWithAnEmptyReply()
+        {
+            var url = EndpointSettingsManager.Instance.UtopiaEndpointUrl;
+            EndpointSettingsManager.Instance.UtopiaEndpointUrl = "http://127.0.0.1:" + ServerProcess.FreePort();
+            var gateway = new System.Net.HttpListener();
+            gateway.Prefixes.Add(EndpointSettingsManager.Instance.UtopiaEndpointUrl + "/");
+            gateway.Start();
+            try
+            {
+                var reply = gateway.GetContextAsync().ContinueWith(t => { t.Result.Response.StatusCode = 502; t.Result.Response.Close(); });
+                var failed = await Assert.ThrowsAsync<UtopiaException>(() => new OAuthController().AuthenticateAsync(Alice, AlicePassword, null, null, false));
+                Assert.Equal(ExceptionTypeEnum.Authentication, failed.ExceptionType);
+                await reply;
+            }
+            finally
+            {
+                gateway.Stop();
+                EndpointSettingsManager.Instance.UtopiaEndpointUrl = url;
+            }
+        }
+
+        [Fact]
         public async Task Nodes()
         {
             await _server.LoginAsync(Alice, AlicePassword);
@@ -229,6 +251,24 @@ namespace UtopiaAPIAccess.Tests
             finally
             {
                 EndpointSettingsManager.Instance.UtopiaEndpointUrl = url;
+            }
+        }
+
+        [Fact]
+        public void LegacyUkAddressMovesToTheUkHost()
+        {
+            // A settings file that only names the UK legacy address, read at the next start.
+            var file = Path.Combine(UtopiaClientSharedResources.Configuration.SystemConfiguration.AppDataFolderPath, "ServerEndpoint.json");
+            var saved = File.ReadAllText(file);
+            File.WriteAllText(file, "{\"Url\":\"https://account-uk.legacyvault.example\"}");
+            try
+            {
+                var started = (EndpointSettingsManager)Activator.CreateInstance(typeof(EndpointSettingsManager), true);
+                Assert.Equal("https://utopia-uk.docsuite.example", started.UtopiaEndpointUrl);
+            }
+            finally
+            {
+                File.WriteAllText(file, saved);
             }
         }
     }

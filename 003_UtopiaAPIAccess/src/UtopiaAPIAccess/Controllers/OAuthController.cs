@@ -27,6 +27,7 @@ namespace UtopiaAPIAccess.Controllers
 
         private const string AUTHORIZATION_HEADER_KEY = "Authorization";
         private const string AUTHORIZATION_HEADER_VALUE_TEMPLATE = "Basic {0}";
+        private const string EMPTY_RESPONSE_ERROR_MESSAGE = "The token endpoint returned no content.";
         private const string GRANT_TYPE_KEY = "grant_type";
         private const string JSON_ACCEPTANCE_HEADER_VALUE = "application/json";
         private const string LIMITED_ACCESS_KEY = "limited_access";
@@ -171,6 +172,11 @@ namespace UtopiaAPIAccess.Controllers
             // The body is tried as a UtopiaError first. A non-empty Message means a service error,
             // which takes precedence over any OAuth fields.
             var utopiaError = JsonConvert.DeserializeObject<UtopiaError>(jsonString);
+            // An empty body, for example from a gateway, holds neither an error nor a token.
+            if (utopiaError == null)
+            {
+                throw new UtopiaException(BelsaVan.Enums.ExceptionTypeEnum.Authentication, EMPTY_RESPONSE_ERROR_MESSAGE);
+            }
             if (!string.IsNullOrEmpty(utopiaError.Message))
             {
                 throw new UtopiaException(utopiaError.ErrorType, utopiaError.ErrorID, utopiaError.Message);

@@ -30,7 +30,7 @@ namespace UtopiaAPIAccess.Controllers
 
             if (!string.IsNullOrEmpty(search))
             {
-                queryString += $"&search={search}";
+                queryString += $"&search={Uri.EscapeDataString(search)}";
             }
 
             return await SendAsync<List<ActiveSession>>(HttpMethod.Get, 

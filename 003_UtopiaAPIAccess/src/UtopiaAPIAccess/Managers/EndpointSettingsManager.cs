@@ -146,13 +146,15 @@ namespace UtopiaAPIAccess.Managers
         }
 
         /// <summary>
-        /// Url is always replaced. UtopiaUrl becomes the UK host only when it held the UK legacy
-        /// address; otherwise it gets the default host.
+        /// Url is always replaced. UtopiaUrl becomes the UK host only when the address in effect
+        /// (UtopiaUrl, or Url when UtopiaUrl is null) was the UK legacy one; otherwise it gets the
+        /// default host.
         /// </summary>
         private void UpdateUtopiaUrl()
         {
+            var utopiaUrl = UtopiaEndpointUrl;
             _endpointSettings.Url = "https://login.docsuite.example";
-            if (_endpointSettings.UtopiaUrl == "https://account-uk.legacyvault.example")
+            if (utopiaUrl == "https://account-uk.legacyvault.example")
             {
                 _endpointSettings.UtopiaUrl = "https://utopia-uk.docsuite.example";
             }

@@ -33,11 +33,14 @@ namespace UtopiaAPIClient.Managers
         {
             get
             {
-                if (_instance == null)
+                lock (InstanceLock)
                 {
-                    _instance = new AuthenticationManager();
+                    if (_instance == null)
+                    {
+                        _instance = new AuthenticationManager();
+                    }
+                    return _instance;
                 }
-                return _instance;
             }
         }
 
@@ -197,6 +200,10 @@ namespace UtopiaAPIClient.Managers
         /// A static instance of this class so it can be used across the application.
         /// </summary>
         private static AuthenticationManager _instance;
+        /// <summary>
+        /// Makes the first reads of Instance on several threads create one manager.
+        /// </summary>
+        private static readonly object InstanceLock = new object();
         /// <summary>
         /// This lock controls checking refresh attempts.
         /// This lock is asynchronous.
