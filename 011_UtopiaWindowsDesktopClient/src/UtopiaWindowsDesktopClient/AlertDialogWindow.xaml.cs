@@ -59,10 +59,9 @@ namespace UtopiaWindowsDesktopClient
 
         private void CloseClick(object sender, RoutedEventArgs e)
         {
-            // The title-bar close maps to the single button marked IsCancel; with none,
-            // SingleOrDefault yields null and .Type throws, and with several it throws
-            // InvalidOperationException.
-            response = _displayDialogRequest.Buttons.SingleOrDefault(i => i.IsCancel).Type;
+            // The title-bar close maps to the single button marked IsCancel; with none, the
+            // default response stays, and with several it throws InvalidOperationException.
+            response = _displayDialogRequest.Buttons.SingleOrDefault(i => i.IsCancel)?.Type ?? response;
             this.Close();
         }
         

@@ -56,8 +56,9 @@ namespace UtopiaWindowsDesktopClient.Classes
             installGuid = null;
 
             List<StringBuilder> relatedGuids = new List<StringBuilder>();
-            // Guid.ToString() gives no braces, and the MSI API takes the braced form.
-            AppendRelatedGuids("{" + upgradeCode.ToString() + "}", relatedGuids);
+            // Guid.ToString() gives lowercase with no braces, and the MSI API takes the braced
+            // uppercase form.
+            AppendRelatedGuids("{" + upgradeCode.ToString().ToUpper() + "}", relatedGuids);
 
             if (relatedGuids.Count > 0)
             {
@@ -78,7 +79,7 @@ namespace UtopiaWindowsDesktopClient.Classes
             // Returns true only when the first related product code equals the argument exactly
             // (case-sensitive). With no related product the code is null, so the result is false
             // unless the argument is null.
-            string rebrandedProductCode = GetProductCodesFromUpgradeCode("{" + upgradeCode.ToString() + "}");
+            string rebrandedProductCode = GetProductCodesFromUpgradeCode("{" + upgradeCode.ToString().ToUpper() + "}");
             if (rebrandedProductCode == nonRebrandedProductCode)
             {
                 return true;

@@ -19,13 +19,14 @@ namespace UtopiaWindowsDesktopClient.Classes
             {
                 OpenFileDialog ofd = new OpenFileDialog() { Multiselect = true };
 
-                // Filter needs "description|pattern" pairs and throws on a malformed string. A bad
-                // filter is logged and the defaults are kept.
+                // Filter needs "description|pattern" pairs and throws on a malformed string. The
+                // accepted extensions or MIME types make one pair; a MIME type allows any file. A
+                // bad filter is logged and the defaults are kept.
                 try
                 {
                     ofd.Title = !string.IsNullOrEmpty(title) ? title : ofd.Title;
                     ofd.FileName = !string.IsNullOrEmpty(defaultFilePath) ? defaultFilePath : ofd.FileName;
-                    ofd.Filter = acceptFilters != null && acceptFilters.Count > 0 ? String.Join("|", acceptFilters) : ofd.Filter;
+                    ofd.Filter = acceptFilters != null && acceptFilters.Count > 0 ? String.Join(";", acceptFilters) + "|" + String.Join(";", acceptFilters.Select(f => f.StartsWith(".") ? "*" + f : "*.*")) : ofd.Filter;
                 }
                 catch (Exception e)
                 {
@@ -47,6 +48,7 @@ namespace UtopiaWindowsDesktopClient.Classes
                 {
                     callback.Cancel();
                 }
+                ofd.Dispose();
                 return true;
             } 
             return false;

@@ -28,7 +28,7 @@ namespace UtopiaWindowsDesktopClient.Classes
     {
         /// <summary>
         /// Holds pending files offered to the web client; it is read and changed from both the
-        /// dispatcher and pool threads.
+        /// dispatcher and pool threads, so each use locks it.
         /// </summary>
         private List<FileItem> PendingFiles = new List<FileItem>();
         private IWebBrowser browser;
@@ -48,7 +48,9 @@ namespace UtopiaWindowsDesktopClient.Classes
         {
             // Files already uploading are left out so the client does not list them again after a
             // reload.
-            SendPendingFilesToWebClient(PendingFiles.Where(i => !i.IsUploading).ToList(), true);
+            List<FileItem> pendingFiles;
+            lock (PendingFiles) pendingFiles = PendingFiles.Where(i => !i.IsUploading).ToList();
+            SendPendingFilesToWebClient(pendingFiles, true);
         }
 
         public void OnLogOut()
@@ -99,9 +101,9 @@ namespace UtopiaWindowsDesktopClient.Classes
 
         public async void CheckOutFn(string nodeInfo)
         {
-            // The work runs on the UI thread and the outer await waits for the inner task, so
+            // The work runs on the UI thread and the second await waits for the inner task, so
             // errors surface here in an async void method.
-            await Application.Current.Dispatcher.InvokeAsync<Task>(async () =>
+            await await Application.Current.Dispatcher.InvokeAsync<Task>(async () =>
             {
                 if (browser.CanExecuteJavascriptInMainFrame)
                 {
@@ -114,7 +116,7 @@ namespace UtopiaWindowsDesktopClient.Classes
 
         public async void CheckInFn(string nodeInfo, bool uploadChanges)
         {
-            await Application.Current.Dispatcher.InvokeAsync<Task>(async () =>
+            await await Application.Current.Dispatcher.InvokeAsync<Task>(async () =>
             {
                 if (browser.CanExecuteJavascriptInMainFrame)
                 {
@@ -135,12 +137,13 @@ namespace UtopiaWindowsDesktopClient.Classes
             try
             {
                 Guid pendingFileId = new Guid(pendingFileIdAsString);
-                FileItem pendingFileToDelete = PendingFiles.SingleOrDefault(i => i.Id == pendingFileId);
+                FileItem pendingFileToDelete;
+                lock (PendingFiles) pendingFileToDelete = PendingFiles.SingleOrDefault(i => i.Id == pendingFileId);
                 // Unknown ids are ignored; an unparsable id is logged by the catch below rather
                 // than thrown to the caller.
                 if(pendingFileToDelete != default(FileItem))
                 {
-                    PendingFiles.Remove(pendingFileToDelete);
+                    lock (PendingFiles) PendingFiles.Remove(pendingFileToDelete);
                     WatchFolderManager.Instance.DeleteFile(pendingFileToDelete.Id);
                     WindowsFileManager.Instance.DeleteFile(pendingFileToDelete.Id);
                 }
@@ -153,7 +156,8 @@ namespace UtopiaWindowsDesktopClient.Classes
         public void PreviewFileById(string fileId)
         {
             // Compares ids as lowercase strings so the script may send either case.
-            FileItem fileToPreview = PendingFiles.FirstOrDefault(i => i.Id.ToString().ToLower() == fileId.ToLower());
+            FileItem fileToPreview;
+            lock (PendingFiles) fileToPreview = PendingFiles.FirstOrDefault(i => i.Id.ToString().ToLower() == fileId.ToLower());
             string filepath = fileToPreview?.Path;
             if(!string.IsNullOrEmpty(filepath))
             {
@@ -177,9 +181,15 @@ namespace UtopiaWindowsDesktopClient.Classes
             Task.Run(async () => {
                 List<NodeModel> nodes = new List<NodeModel>() { Newtonsoft.Json.JsonConvert.DeserializeObject<NodeModel>(nodeInfo) };
                 NodeChangesManager.Instance.TrackModels(nodes);
-                // Throws if the id is not pending or not a Guid; the exception is lost inside the
-                // task.
-                FileItem fileToUpload = PendingFiles.SingleOrDefault(i => i.Id == new Guid(pendingFileId));
+                // Throws if the id is not a Guid; the exception is lost inside the task. An id no
+                // longer pending (removed, and so already taken off the page) ends the operation.
+                FileItem fileToUpload;
+                lock (PendingFiles) fileToUpload = PendingFiles.SingleOrDefault(i => i.Id == new Guid(pendingFileId));
+                if (fileToUpload == null)
+                {
+                    nodes[0].OperationInProgress = false;
+                    return;
+                }
                 // Marked before the upload so an app reload does not offer this file again.
                 fileToUpload.IsUploading = true;
                 bool operationSucceeded = await FileUploadManager.Instance.UploadFileAsync(nodes[0], fileToUpload.Path, fileUploadIdentifier, fileToUpload.Size);
@@ -214,7 +224,8 @@ namespace UtopiaWindowsDesktopClient.Classes
             Node deserializedDestinationNode = Newtonsoft.Json.JsonConvert.DeserializeObject<Node>(destinationNode);
             // Resolved before the task starts; a missing id gives null, which is passed to the
             // append call.
-            FileItem fileItem = PendingFiles.SingleOrDefault(i => i.Id == new Guid(fileId));
+            FileItem fileItem;
+            lock (PendingFiles) fileItem = PendingFiles.SingleOrDefault(i => i.Id == new Guid(fileId));
             Task.Run(async () =>
             {
                 try
@@ -276,9 +287,10 @@ namespace UtopiaWindowsDesktopClient.Classes
                 {
                     // List.Contains uses FileItem equality, so duplicates are filtered only as far
                     // as that equality allows.
-                    foreach (FileItem file in e)
-                        if (!PendingFiles.Contains(file))
-                            PendingFiles.Add(file);
+                    lock (PendingFiles)
+                        foreach (FileItem file in e)
+                            if (!PendingFiles.Contains(file))
+                                PendingFiles.Add(file);
 
                     SendPendingFilesToWebClient(e);
                 });
@@ -306,10 +318,11 @@ namespace UtopiaWindowsDesktopClient.Classes
             // Matched by Id, since removal events may carry different instances of the same files.
             foreach (FileItem pendingFileToRemove in pendingFilesToRemove)
             {
-                FileItem pendingFile = PendingFiles.FirstOrDefault(i => i.Id == pendingFileToRemove.Id);
+                FileItem pendingFile;
+                lock (PendingFiles) pendingFile = PendingFiles.FirstOrDefault(i => i.Id == pendingFileToRemove.Id);
                 if(pendingFile != null)
                 {
-                    PendingFiles.Remove(pendingFile);
+                    lock (PendingFiles) PendingFiles.Remove(pendingFile);
                 }
             }
 

@@ -31,21 +31,20 @@ namespace UtopiaWindowsDesktopClient.Classes
             // is chosen.
             Task.Run(async () => {
                 DisplayDialogResponse response = await DialogManager.Instance.DisplayTextDialogAsync(new DisplayDialogRequest() { Title = "Login", Message = "Please enter Username and Password.", AlertType = SharedLogic.Enums.AlertTypeEnum.Information, IsTextAndSecure = true, Button1 = new ButtonItem() { Title = "Ok", Visible = true, Type = ButtonTypeEnum.Button1 }, Button2 = new ButtonItem() { Title = "Cancel", Visible = true, IsCancel = true, Type = ButtonTypeEnum.Button2 }, IsModal = true });
-                if(response.Response == ButtonTypeEnum.Button1)
+                if(response.Response == ButtonTypeEnum.Button1 && !string.IsNullOrEmpty(response.Text) && !string.IsNullOrEmpty(response.Password))
                 {
-                    // OK with an empty username or password leaves the callback unanswered, so the
-                    // request stays pending.
-                    if (!string.IsNullOrEmpty(response.Text) && !string.IsNullOrEmpty(response.Password) && !callback.IsDisposed)
+                    if (!callback.IsDisposed)
                     {
                         using (callback)
                         {
                             callback.Continue(response.Text, response.Password);
                         }
                     }
-                } else if(response.Response == ButtonTypeEnum.Button2)
+                } else
                 {
-                    // The callback is disposed after use, so it is checked first to avoid calling
-                    // into a released callback.
+                    // Cancel, a close, or OK without both a username and a password cancels the
+                    // request. The callback is disposed after use, so it is checked first to avoid
+                    // calling into a released callback.
                     if (!callback.IsDisposed)
                     {
                         using (callback)

@@ -14,6 +14,8 @@ namespace UtopiaWindowsDesktopClient.Classes
 
         public bool OnBeforeUnloadDialog(CefSharp.IWebBrowser chromiumWebBrowser, CefSharp.IBrowser browser, string messageText, bool isReload, CefSharp.IJsDialogCallback callback)
         {
+            // The page is always let go, so the navigation or close goes on.
+            callback.Continue(true);
             return true;
         }
 
@@ -41,11 +43,12 @@ namespace UtopiaWindowsDesktopClient.Classes
             }
 
             // Alert and prompt dialogs always accept default for now
-            callback.Continue(true);
+            callback.Continue(true, defaultPromptText);
             // The alert or prompt has already been accepted, so the script carries on without
             // waiting. A dialog that arrives while another is showing is dropped, not queued.
             if (!IsDialogShowing)
             {
+                IsDialogShowing = true;
                 Task.Run(() => DisplayDialogAsync(originUrl, messageText));
             }
 
@@ -58,7 +61,6 @@ namespace UtopiaWindowsDesktopClient.Classes
 
         private async Task DisplayDialogAsync(string originUrl, string messagetext)
         {
-            IsDialogShowing = true;
             // The type is Error when the message contains "error" in any case. For example,
             // "Upload ERROR" shows as Error and "Saved" shows as Information.
             await DialogManager.Instance.DisplayAlertDialogAsync(new DisplayDialogRequest

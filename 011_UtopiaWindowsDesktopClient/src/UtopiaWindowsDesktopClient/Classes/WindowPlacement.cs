@@ -78,7 +78,7 @@ namespace UtopiaWindowsDesktopClient.Classes
 
         public static void RestoreWindow(IntPtr hWnd)
         {
-            ShowWindow(hWnd, SW_SHOWDEFAULT);
+            ShowWindow(hWnd, SW_RESTORE);
         }
 
         public static void SetPlacement(IntPtr windowHandle, string placementXml)

@@ -117,7 +117,10 @@ namespace UtopiaWindowsDesktopClient.Managers
             {
                 VirtualFileDataObject.DoDragDrop(itemDragged, virtualFileDataObject, DragDropEffects.Copy);
             }
-            catch { }
+            catch (Exception e)
+            {
+                Log.Error(e, "Error while dragging virtual files");
+            }
         }
         private VirtualFileDataObject GenerateFileDataObject(List<NodeModel> models)
         {
@@ -210,7 +213,9 @@ namespace UtopiaWindowsDesktopClient.Managers
             }
             catch (Exception e)
             {
+                // Rethrown so the drop target is told the copy failed and keeps no partial file.
                 Log.Error(e, "Error while attempting file download");
+                throw;
             }
             finally
             {

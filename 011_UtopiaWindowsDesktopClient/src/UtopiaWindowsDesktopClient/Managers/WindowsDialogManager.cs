@@ -103,11 +103,11 @@ namespace UtopiaWindowsDesktopClient.Managers
             switch (alertType)
             {
                 case AlertTypeEnum.Warning:
-                    return MessageBoxImage.Hand;
+                    return MessageBoxImage.Exclamation;
                 case AlertTypeEnum.Information:
                     return MessageBoxImage.Asterisk;
                 case AlertTypeEnum.Error:
-                    return MessageBoxImage.Exclamation;
+                    return MessageBoxImage.Hand;
             }
 
             throw new NotSupportedException();

@@ -111,6 +111,7 @@ namespace UtopiaWindowsDesktopClient.Managers
             process.StartInfo.FileName = fileName;
             process.StartInfo.UseShellExecute = true;
             process.Start();
+            process.Dispose();
         }
         
         /// <summary>

@@ -267,6 +267,7 @@ namespace UtopiaWindowsDesktopClient.Utilities
             catch
             {
                 message = "error installing add-on";
+                result = false;
             }
             finally
             {

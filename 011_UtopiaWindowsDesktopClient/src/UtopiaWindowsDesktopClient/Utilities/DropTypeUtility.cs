@@ -49,9 +49,9 @@ namespace UtopiaWindowsDesktopClient.Utilities
                     if (posn > 0)
                     {
                         var countText = dataItem.Substring(0, posn);
-                        if (countText.Count() > 0)
+                        // Text that does not start with a count that fits is not a list of ids.
+                        if (int.TryParse(countText, out var count) && count >= 0 && count <= dataItem.Length - posn - 1)
                         {
-                            var count = int.Parse(countText);
                             posn += 1;
                             dataItem = dataItem.Substring(posn, count);
 
@@ -88,8 +88,8 @@ namespace UtopiaWindowsDesktopClient.Utilities
                 var dataItem = (string)dataObject.GetData(DataFormats.OemText);
                 if (!string.IsNullOrEmpty(dataItem))
                 {
-                    var splitFiles = dataItem.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
-                    if (splitFiles.Count() > 0)
+                    var splitFiles = GetInternalFileDropIds(dataObject);
+                    if (splitFiles != null && splitFiles.Count() > 0)
                     {
                         return true;
                     }

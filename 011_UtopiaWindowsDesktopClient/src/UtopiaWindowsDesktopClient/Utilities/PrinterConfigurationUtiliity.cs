@@ -19,7 +19,7 @@ namespace UtopiaWindowsDesktopClient.Utilities
                     {
                         if (keyCheck == null)
                         {
-                            currentUserSoftwareRegistryKey.CreateSubKey(PRINTER_REGISTRY_KEY);
+                            currentUserSoftwareRegistryKey.CreateSubKey(PRINTER_REGISTRY_KEY).Close();
                         }
                     }
 

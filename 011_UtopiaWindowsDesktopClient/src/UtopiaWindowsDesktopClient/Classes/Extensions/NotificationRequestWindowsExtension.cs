@@ -7,10 +7,10 @@ namespace UtopiaWindowsDesktopClient.Classes.Extensions
     {
         public static Notification.Wpf.NotificationType ConvertEnumToNotificationType(this NotificationStyleEnum notificationStyleEnum)
         {
-            // Warning maps to the Success style; other styles fall back to a plain notification.
+            // Warning and Error keep their styles; other styles fall back to a plain notification.
             if(notificationStyleEnum == NotificationStyleEnum.Warning)
             {
-                return Notification.Wpf.NotificationType.Success;
+                return Notification.Wpf.NotificationType.Warning;
             } else if(notificationStyleEnum == NotificationStyleEnum.Error)
             {
                 return Notification.Wpf.NotificationType.Error;
