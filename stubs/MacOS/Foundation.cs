@@ -98,6 +98,11 @@ namespace Foundation
 
     public class NSError : NSObject
     {
+        public NSError(NSString domain, nint code)
+        {
+        }
+
+        public static NSString CocoaErrorDomain { get; } = new NSString("NSCocoaErrorDomain");
     }
 
     public class NSOperationQueue : NSObject
@@ -344,7 +349,16 @@ namespace Foundation
         public bool HasActionButton { get; set; }
         public string ActionButtonTitle { get; set; }
         public string OtherButtonTitle { get; set; }
+        public NSUserNotificationAction[] AdditionalActions { get; set; }
         public NSUserNotificationActivationType ActivationType { get; internal set; }
+    }
+
+    public class NSUserNotificationAction : NSObject
+    {
+        public static NSUserNotificationAction GetAction(string identifier, string title) => new NSUserNotificationAction { Identifier = identifier, Title = title };
+
+        public string Identifier { get; private set; }
+        public string Title { get; private set; }
     }
 
     public class UNCDidActivateNotificationEventArgs : EventArgs

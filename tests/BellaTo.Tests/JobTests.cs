@@ -4,6 +4,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -262,6 +263,12 @@ namespace BellaTo.Tests
                 // A node dragged outside the selection is dragged alone.
                 app.Send($"DRAG {finder} {{\"NodeId\":\"108\",\"SelectedNodeIds\":\"103,104\"}}");
                 Assert.Equal("DROPPED: " + Path.Combine(finder, "welcome.txt"), app.ReadUntil("DROPPED:").Last());
+
+                // A failed export (a file where the folder goes) is reported to the drop destination.
+                var blocked = Directory.CreateDirectory(Path.Combine(app.Home, "Blocked")).FullName;
+                File.WriteAllText(Path.Combine(blocked, "Contracts"), "");
+                app.Send($"DRAG {blocked} {{\"NodeId\":\"103\",\"SelectedNodeIds\":\"103\"}}");
+                Assert.Equal("DROPPED: error " + Path.Combine(blocked, "Contracts"), app.ReadUntil("DROPPED:").Last());
             }
         }
 
@@ -310,9 +317,12 @@ namespace BellaTo.Tests
                 app.Send("Ok");
                 App.Eventually(() => File.ReadAllText(Path.Combine(app.Config, "ServerEndpoint.json")).Contains(_server.Url));
 
-                // The update comes from the new server; the app quits to install it.
+                // The update comes from the new server; the app quits to install it. The offer
+                // stays open past the 5 s check interval of the lost-connection dialogs, which
+                // stopped checking when answered by hand.
                 app.Answer("MENU Check for Updates", "ASK: ALERT");
-                app.Answer("Update", "ASK: PANEL");
+                Thread.Sleep(6000);
+                Assert.DoesNotContain("ENDED: ALERT", app.Answer("Update", "ASK: PANEL"));
                 app.Send(app.Home);
                 var installer = Path.Combine(app.Home, "ZenvivoInstaller.dmg");
                 var lines = app.ReadUntil("CLOSED: Zenvivo");

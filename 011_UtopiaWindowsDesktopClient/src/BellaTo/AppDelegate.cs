@@ -97,7 +97,8 @@ namespace BellaTo
 
 				// Menu handlers are wired after WatchFolderManager and CheckedOutFilesManager
 				// exist, because the handlers and their validators reach into those singletons.
-				SetupMenuItemHandling();
+				// The menu items are set up on the main thread, as AppKit requires.
+				InvokeOnMainThread(SetupMenuItemHandling);
 
 				LocalApiClientListener.Initialize();
 
@@ -226,7 +227,7 @@ namespace BellaTo
 			// register duplicate handlers.
 			SettingsManager.Instance.OnSettingsChanged += () =>
 			{
-				SelectWatchFolderMenuItem.Title = GetSelectWatchFolderMenuItemTitle();
+				BeginInvokeOnMainThread(() => SelectWatchFolderMenuItem.Title = GetSelectWatchFolderMenuItemTitle());
 			};
 
 			EnterQuickLinkMenuItem.Activated += (sender, args) =>
@@ -366,7 +367,7 @@ namespace BellaTo
 			AutomaticCheckInMenuItem.Title = GetAutoCheckInMenuItemTitle();
 			SettingsManager.Instance.OnSettingsChanged += () =>
 			{
-				AutomaticCheckInMenuItem.Title = GetAutoCheckInMenuItemTitle();
+				BeginInvokeOnMainThread(() => AutomaticCheckInMenuItem.Title = GetAutoCheckInMenuItemTitle());
 			};
 
 			ChangeConnectionMenuItem.Activated += (sender, args) =>

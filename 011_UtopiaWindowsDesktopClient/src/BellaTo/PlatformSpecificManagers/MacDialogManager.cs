@@ -58,7 +58,7 @@ namespace BellaTo.PlatformSpecificManagers
             int alertResponse = BUTTON_1_MODAL_RESPONSE;
             // The semaphore is used as a one-shot signal. It is taken here, so the second
             // WaitAsync below blocks until the main-thread callback releases it after the user
-            // answers.
+            // answers; it is then given back, so its count stays 1 once the answer is in.
             SemaphoreSlim waitingOnUserResponseLock = new SemaphoreSlim(1, 1);
             await waitingOnUserResponseLock.WaitAsync();
 
@@ -85,8 +85,8 @@ namespace BellaTo.PlatformSpecificManagers
                         // The delay multiplies by 1000 (the value of BUTTON_1_MODAL_RESPONSE) to
                         // turn seconds into milliseconds, e.g. 5 seconds waits 5000 ms.
                         await Task.Delay(dialogRequest.ShouldAutoDismissIntervalInSeconds * BUTTON_1_MODAL_RESPONSE);
-                        // While the lock is still held, no answer has arrived yet. Once the sheet
-                        // callback releases it, CurrentCount becomes 1 and polling stops.
+                        // While the lock is still held, no answer has arrived yet. Once the answer
+                        // is in, CurrentCount stays 1 and polling stops.
                         while (waitingOnUserResponseLock.CurrentCount == 0) {
                             bool autoDismiss = await dialogRequest.ShouldAutoDismissFn();
                             if (autoDismiss) {
@@ -109,6 +109,7 @@ namespace BellaTo.PlatformSpecificManagers
             });
 
             await waitingOnUserResponseLock.WaitAsync();
+            waitingOnUserResponseLock.Release();
 
             // DetermineResponseEnum throws for any code other than the first three buttons.
             return new DisplayDialogResponse(DetermineResponseEnum(alertResponse, dialogRequest), null, null);

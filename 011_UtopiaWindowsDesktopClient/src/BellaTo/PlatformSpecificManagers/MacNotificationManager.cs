@@ -63,10 +63,11 @@ namespace BellaTo.PlatformSpecificManagers
                 nsUserNotification.ActionButtonTitle = notificationRequest.Button1.Title;
             }
 
-            // The second button is shown only when it has a click handler.
+            // The second button is shown only when it has a click handler. It is an additional
+            // action, since the other button only dismisses the notification and reports no click.
             if (!string.IsNullOrEmpty(notificationRequest.Button2?.Title) && notificationRequest.Button2.OnClick is not null)
             {
-                nsUserNotification.OtherButtonTitle = notificationRequest.Button2.Title;
+                nsUserNotification.AdditionalActions = new[] { NSUserNotificationAction.GetAction(nameof(notificationRequest.Button2), notificationRequest.Button2.Title) };
             }
 
             // TimeSpan.MaxValue means the notification never expires.

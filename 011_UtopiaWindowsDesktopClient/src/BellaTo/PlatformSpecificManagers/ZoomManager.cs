@@ -49,7 +49,8 @@ namespace BellaTo.PlatformSpecificManagers
 
         public void ZoomOut() {
             if (CanZoomOut) {
-                SharedLogic.Managers.SettingsManager.Instance.Zoom -= ZOOM_INCREMENT;
+                // Rounded, so that repeated steps cannot leave the zoom just above the minimum.
+                SharedLogic.Managers.SettingsManager.Instance.Zoom = System.Math.Round(SharedLogic.Managers.SettingsManager.Instance.Zoom - ZOOM_INCREMENT, 1);
                 WebClientInteropManager.Instance?.SetZoom(SharedLogic.Managers.SettingsManager.Instance.Zoom);
             }
         }

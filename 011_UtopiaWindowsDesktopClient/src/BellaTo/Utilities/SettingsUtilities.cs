@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using AppKit;
 using CoreGraphics;
 using Foundation;
@@ -19,7 +20,7 @@ namespace BellaTo.Utilities
                 try
                 {
                     var mainWindowPlacement = NSWindowUtilities.MainWindow.Frame;
-                    SettingsManager.Instance.MainWindowPlacement = $"{mainWindowPlacement.X},{mainWindowPlacement.Y},{mainWindowPlacement.Width},{mainWindowPlacement.Height}";
+                    SettingsManager.Instance.MainWindowPlacement = FormattableString.Invariant($"{mainWindowPlacement.X},{mainWindowPlacement.Y},{mainWindowPlacement.Width},{mainWindowPlacement.Height}");
                 }
                 catch (Exception e)
                 {
@@ -39,11 +40,11 @@ namespace BellaTo.Utilities
                     var mainWindowPlacementValues = SettingsManager.Instance.MainWindowPlacement.Split(',');
                     NSApplication.SharedApplication.InvokeOnMainThread(() =>
                     {
-                        // float.Parse follows the current culture, so values saved under a
-                        // comma-decimal culture may not parse back.
+                        // The values are saved and parsed in the invariant culture, so a
+                        // comma-decimal culture does not mix decimal commas with the separators.
                         NSWindowUtilities.MainWindow.SetFrame(
-                            new CGRect(new CGPoint(float.Parse(mainWindowPlacementValues[0]), float.Parse(mainWindowPlacementValues[1])),
-                            new CGSize(float.Parse(mainWindowPlacementValues[2]), float.Parse(mainWindowPlacementValues[3]))), true);
+                            new CGRect(new CGPoint(float.Parse(mainWindowPlacementValues[0], CultureInfo.InvariantCulture), float.Parse(mainWindowPlacementValues[1], CultureInfo.InvariantCulture)),
+                            new CGSize(float.Parse(mainWindowPlacementValues[2], CultureInfo.InvariantCulture), float.Parse(mainWindowPlacementValues[3], CultureInfo.InvariantCulture))), true);
                     });
                 }
             }

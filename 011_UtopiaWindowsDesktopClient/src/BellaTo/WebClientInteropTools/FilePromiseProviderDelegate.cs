@@ -25,13 +25,17 @@ namespace BellaTo.WebClientInteropTools
             var currentProvider = filePromiseProvider as ZenvivoFilePromiseProvider;
             Task.Run(async () =>
             {
+                bool exported = false;
                 try
                 {
                     await NodeExportManager.Instance.ExportNodeToPathAsync(currentProvider.Node, url.Path, true);
+                    exported = true;
                 }
                 finally
                 {
-                    completionHandler(null);
+                    // A failed export is reported to the drop destination as a file write error
+                    // (512, NSFileWriteUnknownError).
+                    completionHandler(exported ? null : new NSError(NSError.CocoaErrorDomain, 512));
                 }
             });
         }

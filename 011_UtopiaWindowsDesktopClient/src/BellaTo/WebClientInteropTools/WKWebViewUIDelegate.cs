@@ -91,8 +91,8 @@ namespace BellaTo.WebClientInteropTools
                 var dialogResponse = await DialogManager.Instance.DisplayAlertDialogAsync(displayAlertRequest);
 
                 // Only Button1 ("Ok") counts as confirmation; any other response returns false.
-                // Unlike the alert, this handler is not marshalled to the main thread.
-                completionHandler(dialogResponse.Response == ButtonTypeEnum.Button1);
+                // As for the alert, the handler is called on the main thread.
+                InvokeOnMainThread(() => completionHandler(dialogResponse.Response == ButtonTypeEnum.Button1));
             });
         }
 
