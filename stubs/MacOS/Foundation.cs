@@ -424,6 +424,10 @@ namespace Foundation
                     {
                         Host.Write("OTHER", notification.OtherButtonTitle);
                     }
+                    foreach (var action in notification.AdditionalActions ?? new NSUserNotificationAction[0])
+                    {
+                        Host.Write("EXTRA", action.Title);
+                    }
                 });
             }
         }
@@ -449,7 +453,8 @@ namespace Foundation
             }
         }
 
-        /// <summary>"identifier [action|other]": the user clicks the notification's body or a button.</summary>
+        /// <summary>"identifier [action|other|extra]": the user clicks the notification's body, a button or
+        /// its additional action. The other button only dismisses it, and the delegate hears nothing.</summary>
         internal void Click(string arguments)
         {
             string[] parts = arguments.Split(' ');
@@ -461,8 +466,18 @@ namespace Foundation
             }
 
             string part = parts.Length > 1 ? parts[1].ToLowerInvariant() : string.Empty;
+            if (part == "other")
+            {
+                RemoveDeliveredNotification(notification);
+                return;
+            }
+            if (part == "extra" && (notification.AdditionalActions == null || notification.AdditionalActions.Length == 0))
+            {
+                Host.Write("ERROR", "no additional action on " + parts[0]);
+                return;
+            }
             notification.ActivationType = part == "action" ? NSUserNotificationActivationType.ActionButtonClicked
-                : part == "other" ? NSUserNotificationActivationType.AdditionalActionClicked
+                : part == "extra" ? NSUserNotificationActivationType.AdditionalActionClicked
                 : NSUserNotificationActivationType.ContentsClicked;
             DidActivateNotification?.Invoke(this, new UNCDidActivateNotificationEventArgs(notification));
         }

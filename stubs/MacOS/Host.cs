@@ -29,7 +29,8 @@
 //   LOAD: url                a web view loads url (after its navigation delegate allowed it)
 //   OPEN: url or path        a URL or file handed to the system (NSWorkspace OpenUrl/OpenFile)
 //   NOTIFY: identifier       a notification is shown; then TITLE: title, TEXT: text (if any),
-//                            ACTION: action button title (if any), OTHER: other button title (if any)
+//                            ACTION: action button title (if any), OTHER: other button title (if any),
+//                            EXTRA: title of each additional action
 //   UNNOTIFY: identifier     a delivered notification is removed
 //   CONFIRMED: true|false    answer of the page's confirm() (command JSCONFIRM)
 //   CHOSEN: url<TAB>url...   answer of the page's file input (command FILEINPUT), empty if cancelled
@@ -46,7 +47,8 @@
 //     MENU title               choose the main-menu item with this title (any case), else the first
 //                              whose title contains it; its validator is asked first
 //     OPENFILE path            the system opens a file with the app (delegate OpenFile)
-//     CLICK identifier [action|other]   the user clicks a shown notification (body, or a button)
+//     CLICK identifier [action|other|extra]   the user clicks a shown notification (body, a button,
+//                              or its additional action); the other button only dismisses it
 //     NAVIGATE url             the page navigates to url (the navigation delegate decides)
 //     NEWWINDOW url            the page opens url in a new window (UI delegate CreateWebView)
 //     JSALERT text             the page calls alert(text)

@@ -27,6 +27,7 @@ namespace BellaTo.PlatformSpecificManagers
     /// </summary>
     public class WebClientInteropManager : WKScriptMessageHandler
     {
+        // Read and changed from the main thread and pool threads, so each use locks it.
         private List<FileItem> PendingFiles;
         private SemaphoreSlim _checkIsRefreshingLock;
         private bool _isRefreshing;
@@ -133,7 +134,9 @@ namespace BellaTo.PlatformSpecificManagers
                     // Files that are still uploading are left out, so a page reload does not offer
                     // them a second time. The true flag tells the web client that this batch comes
                     // from a page load.
-                    SendPendingFilesToWebClient(PendingFiles.Where(i => !i.IsUploading).ToList(), true);
+                    List<FileItem> pendingFiles;
+                    lock (PendingFiles) pendingFiles = PendingFiles.Where(i => !i.IsUploading).ToList();
+                    SendPendingFilesToWebClient(pendingFiles, true);
                     // This host is compared with the endpoint host below to detect a redirect to a
                     // different server.
                     string hostOnThisAppLoad = new Uri(_webViewWrapper.Url.ToString()).Host;
@@ -177,7 +180,8 @@ namespace BellaTo.PlatformSpecificManagers
                 case "APPEND":
                     {
                         var appendRequest = JsonConvert.DeserializeObject<AppendRequest>(message.Body.ToString());
-                        var fileItem = PendingFiles.SingleOrDefault(i => i.Id == new Guid(appendRequest.FileId));
+                        FileItem fileItem;
+                        lock (PendingFiles) fileItem = PendingFiles.SingleOrDefault(i => i.Id == new Guid(appendRequest.FileId));
                         Task.Run(async () =>
                         {
                             try
@@ -281,7 +285,15 @@ namespace BellaTo.PlatformSpecificManagers
                         {
                             NodeChangesManager.Instance.TrackModel(fileUploadRequest.Node);
 
-                            var fileItem = PendingFiles.SingleOrDefault(i => i.Id == new Guid(fileUploadRequest.PendingFileId));
+                            FileItem fileItem;
+                            lock (PendingFiles) fileItem = PendingFiles.SingleOrDefault(i => i.Id == new Guid(fileUploadRequest.PendingFileId));
+                            // An id no longer pending (removed, and so already taken off the page)
+                            // ends the operation.
+                            if (fileItem == null)
+                            {
+                                fileUploadRequest.Node.OperationInProgress = false;
+                                return;
+                            }
                             // Marking the item as uploading keeps it out of the pending list that
                             // is resent on APP_LOADED during the upload.
                             fileItem.IsUploading = true;
@@ -362,7 +374,8 @@ namespace BellaTo.PlatformSpecificManagers
                         // The IDs are compared as lowercase strings, so the web client may send
                         // the GUID in either case. An unknown ID or an item with no path opens
                         // nothing.
-                        var fileItem = PendingFiles.FirstOrDefault(i => i.Id.ToString().ToLower() == fileId.ToLower());
+                        FileItem fileItem;
+                        lock (PendingFiles) fileItem = PendingFiles.FirstOrDefault(i => i.Id.ToString().ToLower() == fileId.ToLower());
                         string path = fileItem?.Path;
                         if (string.IsNullOrEmpty(path))
                         {
@@ -461,10 +474,11 @@ namespace BellaTo.PlatformSpecificManagers
             try
             {
                 var pendingFileId = new Guid(pendingFileIdAsString);
-                var fileItem = PendingFiles.SingleOrDefault(i => i.Id == pendingFileId);
+                FileItem fileItem;
+                lock (PendingFiles) fileItem = PendingFiles.SingleOrDefault(i => i.Id == pendingFileId);
                 if (fileItem != null)
                 {
-                    PendingFiles.Remove(fileItem);
+                    lock (PendingFiles) PendingFiles.Remove(fileItem);
                     // The watch-folder copy is deleted only for items this manager still holds.
                     WatchFolderManager.Instance.DeleteFile(fileItem.Id);
                 }
@@ -523,11 +537,14 @@ namespace BellaTo.PlatformSpecificManagers
             {
                 InvokeOnMainThread(() =>
                 {
-                    foreach (FileItem file in e)
+                    lock (PendingFiles)
                     {
-                        if (!PendingFiles.Contains(file))
+                        foreach (FileItem file in e)
                         {
-                            PendingFiles.Add(file);
+                            if (!PendingFiles.Contains(file))
+                            {
+                                PendingFiles.Add(file);
+                            }
                         }
                     }
 
@@ -563,10 +580,11 @@ namespace BellaTo.PlatformSpecificManagers
         {
             foreach (FileItem pendingFileToRemove in pendingFilesToRemove)
             {
-                FileItem fileItem = PendingFiles.FirstOrDefault(i => i.Id == pendingFileToRemove.Id);
+                FileItem fileItem;
+                lock (PendingFiles) fileItem = PendingFiles.FirstOrDefault(i => i.Id == pendingFileToRemove.Id);
                 if (fileItem != null)
                 {
-                    PendingFiles.Remove(fileItem);
+                    lock (PendingFiles) PendingFiles.Remove(fileItem);
                 }
             }
 
