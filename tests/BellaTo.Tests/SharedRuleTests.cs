@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using BelsaVan.Classes;
 using BelsaVan.Enums;
@@ -12,9 +15,11 @@ using SharedLogic.Interfaces;
 using SharedLogic.Managers;
 using SharedLogic.PlatformSpecificManagers;
 using SharedLogic.Utilities;
+using SharedLogic.Utilties;
 using UtopiaAPIAccess.Classes;
 using UtopiaAPIAccess.Controllers;
 using UtopiaClientSharedResources.Configuration;
+using UtopiaWindowsDesktopClient.Classes;
 using Xunit;
 
 namespace BellaTo.Tests
@@ -67,6 +72,31 @@ namespace BellaTo.Tests
             }
         }
 
+        /// <summary>The user cancels every folder picker; the update progress shows nothing.</summary>
+        private class CancellingDialogs : DialogManager
+        {
+            public override Task<IEnumerable<string>> DisplayFolderSelectDialogAsync(bool allowMultipleSelection = false) => Task.FromResult(Enumerable.Empty<string>());
+            public override Task<IEnumerable<string>> DisplayFileSelectDialogAsync(bool allowMultipleSelection = true) => throw new NotSupportedException();
+            public override Task<DisplayDialogResponse> DisplayAlertDialogAsync(DisplayDialogRequest dialogRequest) => throw new NotSupportedException();
+            public override Task<DisplayDialogResponse> DisplayTextDialogAsync(DisplayDialogRequest dialogRequest) => throw new NotSupportedException();
+            public override void DisplayUpdateDownloadProgressDialog(ProgressStream ps, long sizeInBytes) { }
+            public override void DisplayEndpointSelectDialogAsync() => throw new NotSupportedException();
+        }
+
+        /// <summary>Hands out at most 1000 bytes a read, as network streams may.</summary>
+        private class ShortReads : MemoryStream
+        {
+            public ShortReads(byte[] bytes) : base(bytes) { }
+            public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 1000));
+        }
+
+        private class Updater : ClientUpdateUtility
+        {
+            public override Task StartUpdateCheckAsync(bool manualCheck) => Task.CompletedTask;
+            protected override Task StartUpdateAsync() => Task.CompletedTask;
+            public Task DownloadAsync(string installerUrl, string path) => DownloadUpdateFileAsync(installerUrl, path);
+        }
+
         private static string NewFile(string name, int length)
         {
             var path = Path.Combine(Directory.CreateDirectory(Path.Combine(Folder, Guid.NewGuid().ToString("N"))).FullName, name);
@@ -100,6 +130,73 @@ namespace BellaTo.Tests
         }
 
         [Fact]
+        public async Task ProgressStreamsPassOnShortAndUnseekableReads()
+        {
+            var bytes = Enumerable.Range(0, 10000).Select(i => (byte)(i % 251)).ToArray();
+            Assert.Equal(bytes, await new StreamContentWithProgress(new ShortReads(bytes), p => { }).ReadAsByteArrayAsync());
+
+            var zipped = new MemoryStream();
+            using (var zip = new GZipStream(zipped, CompressionMode.Compress, true))
+            {
+                zip.Write(bytes, 0, bytes.Length);
+            }
+            zipped.Position = 0;
+            var progress = new ProgressStream(new GZipStream(zipped, CompressionMode.Decompress));
+            long moved = 0;
+            progress.BytesRead += (sender, e) => { };
+            progress.BytesMoved += (sender, e) => moved = e.StreamPosition;
+            var copy = new MemoryStream();
+            progress.CopyTo(copy);
+            Assert.Equal(bytes, copy.ToArray());
+            Assert.Equal(bytes.Length, moved);
+        }
+
+        [Fact]
+        public void PendingFileNameLinksToItsLatestPath()
+        {
+            var first = NewFile("offer.txt", 1);
+            var second = NewFile("offer.txt", 2);
+            FileIdentifiersStorageManager.Instance.Add(first);
+            FileIdentifiersStorageManager.Instance.Add(second);
+            FileIdentifiersStorageManager.Instance.Link("offer-id", "offer.txt");
+            Assert.Equal(second, FileIdentifiersStorageManager.Instance.GetPath("offer-id"));
+        }
+
+        [Fact]
+        public async Task UpdateDownloadRefusesAnErrorAnswer()
+        {
+            await LoginAsync();
+            DialogManager.Setup(new CancellingDialogs());
+            var path = Path.Combine(Folder, "ZenvivoInstaller.dmg");
+            await Assert.ThrowsAsync<HttpRequestException>(() => new Updater().DownloadAsync("/ClientApplicationInstallers/Mac/Missing.dmg", path));
+            Assert.False(File.Exists(path));
+        }
+
+        [Fact]
+        public async Task RefreshAfterATimedOutOneIsWaitedForInFull()
+        {
+            await LoginAsync();
+            SessionManager.Instance.PrepareForTokenInfoUpdate();
+            await Task.Delay(14000);
+            // The first refresh has timed out after 10 s; the next one waits its own 10 s.
+            SessionManager.Instance.PrepareForTokenInfoUpdate();
+            var waited = Stopwatch.StartNew();
+            await SessionManager.Instance.GetAccessTokenAsync();
+            Assert.True(waited.Elapsed > TimeSpan.FromSeconds(8), waited.Elapsed.ToString());
+        }
+
+        [Fact]
+        public async Task CancelledCheckOutFolderPickerKeepsTheFolder()
+        {
+            await LoginAsync();
+            CheckOutManager.Initialize();
+            DialogManager.Setup(new CancellingDialogs());
+            SettingsManager.Instance.CheckOutFolderPath = Folder;
+            await CheckOutManager.Instance.SelectCheckOutFolder();
+            Assert.Equal(Folder, SettingsManager.Instance.CheckOutFolderPath);
+        }
+
+        [Fact]
         public async Task ExportRefusesANameEscapingTheFolder()
         {
             var folder = Directory.CreateDirectory(Path.Combine(Folder, Guid.NewGuid().ToString("N"), "Export")).FullName;
@@ -127,6 +224,11 @@ namespace BellaTo.Tests
             App.Eventually(() => offered.Contains("letter.txt"), 10);
             await Task.Delay(1500);
             Assert.Equal(new[] { "letter.txt" }, offered.ToArray());
+
+            // A cancelled folder picker keeps the watch folder.
+            DialogManager.Setup(new CancellingDialogs());
+            await WatchFolderManager.Instance.SelectWatchFolder();
+            Assert.Equal(watch, SettingsManager.Instance.WatchFolderPath);
         }
 
         [Fact]

@@ -124,15 +124,15 @@ namespace SharedLogic.Discovery
             }
             catch (ThreadAbortException)
             {
-                // The empty-key entry lets StartListening's wait loop move on when this thread
-                // failed before recording its port.
-                if (!exitWithError) _ports[string.Empty] = 0;
+                // The entry under this address, with port 0, lets StartListening's wait loop move
+                // on when this thread failed before recording its port.
+                if (!exitWithError) _ports[arg.ToString()] = 0;
                 Thread.ResetAbort();
             }
             catch
             {
                 // ignored
-                if (!exitWithError) _ports[string.Empty] = 0;
+                if (!exitWithError) _ports[arg.ToString()] = 0;
             }
         }
 

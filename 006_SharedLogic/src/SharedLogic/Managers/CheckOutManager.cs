@@ -254,7 +254,8 @@ namespace SharedLogic.Managers
 		{
 			IEnumerable<string> filePath = await DialogManager.Instance.DisplayFolderSelectDialogAsync(false);
 			string selectedPath = filePath.FirstOrDefault();
-			if (SettingsManager.Instance.CheckOutFolderPath != selectedPath)
+			// A cancelled dialog selects nothing and keeps the current folder; ClearCheckOutFolder clears it.
+			if (!string.IsNullOrEmpty(selectedPath) && SettingsManager.Instance.CheckOutFolderPath != selectedPath)
 			{
 				SetCheckOutFolder(selectedPath);
 			}

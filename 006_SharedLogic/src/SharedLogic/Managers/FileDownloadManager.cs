@@ -130,10 +130,12 @@ namespace SharedLogic.Managers
 
 		/// <summary>
 		/// Failures are shown in a dialog and not rethrown, so callers still get back the path;
-		/// they have to check that the file exists.
+		/// they have to check that the file exists. A file this call created is removed again
+		/// when the copy into it fails.
 		/// </summary>
 		private async Task DownloadToFilePathAsync(Node node, string password, long? fileVersionID, string filePath)
 		{
+			bool fileCreated = false;
 			try
 			{
 				FileDownloadController controller = new FileDownloadController();
@@ -142,6 +144,7 @@ namespace SharedLogic.Managers
 				{
 					using (FileStream fileStream = new FileStream(filePath, FileMode.CreateNew))
 					{
+						fileCreated = true;
 						using (ProgressStream newFileStream = new ProgressStream(fileStream))
 						{
 							// Progress is reported only for NodeModel: after 262144 of 1048576
@@ -178,6 +181,10 @@ namespace SharedLogic.Managers
 			catch (Exception e)
 			{
 				Serilog.Log.Fatal(e, "FILE_DOWNLOAD_ERROR");
+				if (fileCreated)
+				{
+					File.Delete(filePath);
+				}
 				await DialogManager.Instance.DisplayAlertDialogAsync(
 					new DisplayDialogRequest()
 					{
@@ -191,6 +198,7 @@ namespace SharedLogic.Managers
 
 		private async Task DownloadZipToFilePathAsync(IEnumerable<string> nodeIDs, string filePath)
 		{
+			bool fileCreated = false;
 			try
 			{
 				ZipFileDownloadController controller = new ZipFileDownloadController();
@@ -199,6 +207,7 @@ namespace SharedLogic.Managers
 				{
 					using (FileStream newFileStream = new FileStream(filePath, FileMode.CreateNew))
 					{
+						fileCreated = true;
 						await downloadStream.CopyToAsync(newFileStream);
 					}
 				}
@@ -217,6 +226,10 @@ namespace SharedLogic.Managers
 			catch (Exception e)
 			{
 				Serilog.Log.Fatal(e, "ZIP_FILE_DOWNLOAD_ERROR");
+				if (fileCreated)
+				{
+					File.Delete(filePath);
+				}
 				await DialogManager.Instance.DisplayAlertDialogAsync(
 					new DisplayDialogRequest()
 					{

@@ -79,7 +79,7 @@ namespace SharedLogic.Managers
                 // Redirects are not followed, so the link is returned as typed, not where it
                 // points. Any response counts as reachable; only exceptions, such as a network
                 // failure, reject the link.
-                var httpClient = new HttpClient(new HttpClientHandler()
+                using var httpClient = new HttpClient(new HttpClientHandler()
                 {
                     AllowAutoRedirect = false
                 });

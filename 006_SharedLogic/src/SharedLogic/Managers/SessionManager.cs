@@ -40,9 +40,10 @@ namespace SharedLogic.Managers
         }
         /// <summary>
         /// Caps the wait for a browser refresh. If no result arrives within 10 seconds, the timer
-        /// clears IsRefreshing and waiting callers carry on with the current token.
+        /// clears IsRefreshing and waiting callers carry on with the current token. It fires once
+        /// per start, so each refresh gets the full 10 seconds.
         /// </summary>
-        private Timer _externalTokenRefreshTimer = new Timer(MAX_WEB_CLIENT_TOKEN_REFRESH_TIME_IN_MS);
+        private Timer _externalTokenRefreshTimer = new Timer(MAX_WEB_CLIENT_TOKEN_REFRESH_TIME_IN_MS) { AutoReset = false };
         private AuthUser _authUser;
         private IEnumerable<AccountSettings> _accountSettings = new List<AccountSettings>();
 

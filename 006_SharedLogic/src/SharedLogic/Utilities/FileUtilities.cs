@@ -39,7 +39,7 @@ namespace SharedLogic.Utilities
 
         public static string GetUniqueFilename(string desiredFileName, string directoryPath)
         {
-            var filePathsInDirectory = new HashSet<string>(Directory.GetFiles(directoryPath));
+            var filePathsInDirectory = new HashSet<string>(Directory.GetFiles(directoryPath), StringComparer.OrdinalIgnoreCase);
 
             string outputPath = Path.Combine(directoryPath, desiredFileName);
 

@@ -27,7 +27,7 @@ namespace SharedLogic.Utilities
         {
             if(BytesRead != null)
             {
-                var e = new ProgressStreamReportEventArgs(bytesMoved, _innerStream.Length, _innerStream.Position, true);
+                var e = new ProgressStreamReportEventArgs(bytesMoved, CanSeek ? Length : -1, Position, true);
                 BytesRead.Invoke(this, e);
             }
         }
@@ -35,7 +35,7 @@ namespace SharedLogic.Utilities
         {
             if(BytesWritten != null)
             {
-                var e = new ProgressStreamReportEventArgs(bytesMoved, _innerStream.Length, _innerStream.Position, false);
+                var e = new ProgressStreamReportEventArgs(bytesMoved, CanSeek ? Length : -1, Position, false);
                 BytesWritten.Invoke(this, e);
             }
         }
@@ -53,7 +53,7 @@ namespace SharedLogic.Utilities
                 }
                 catch
                 {
-                    e = new ProgressStreamReportEventArgs(bytesMoved, _innerStream.Length, _bytesRead, isRead);
+                    e = new ProgressStreamReportEventArgs(bytesMoved, -1, _bytesRead, isRead);
                 }
 
                 BytesMoved.Invoke(this, e);

@@ -25,10 +25,10 @@ namespace SharedLogic.Utilities
 
             while (position < internalStream.Length)
             {
-                await internalStream.ReadAsync(bytes, 0, (int)Math.Min(chunkSize, internalStream.Length - position));
-                await stream.WriteAsync(bytes, 0, (int)Math.Min(chunkSize, internalStream.Length - position));
+                int read = await internalStream.ReadAsync(bytes, 0, (int)Math.Min(chunkSize, internalStream.Length - position));
+                await stream.WriteAsync(bytes, 0, read);
                 progress(Convert.ToDouble(100 * position / internalStream.Length) / 100d);
-                position += chunkSize;
+                position += read;
             }
         }
 

@@ -31,13 +31,12 @@ namespace SharedLogic.Utilities
                     chunkSize = GetChunkSize(fileStream.Length);
                 }
 
-                do
+                while (fileStream.Position < fileStream.Length)
                 {
                     var chunk = GetChunkForUpload(fileStream, chunkSize);
 
                     yield return chunk;
-
-                } while (fileStream.Position < fileStream.Length);
+                }
             }
         }
 

@@ -47,6 +47,7 @@ namespace SharedLogic.Utilties
             if (clientVersionData.LastRequiredVersion != null && clientVersionData.LastRequiredVersion > currentVersion)
             {
                 await StartUpdateAsync();
+                return;
             }
 
             // A skipped version is only offered again on a manual check.
@@ -94,6 +95,7 @@ namespace SharedLogic.Utilties
             using (var httpClient = HttpClientUtility.GetHttpClient())
             {
                 var response = await httpClient.SendAsync(request, HttpCompletionOption.ResponseHeadersRead);
+                response.EnsureSuccessStatusCode();
 
                 using (var responseStream = await response.Content.ReadAsStreamAsync())
                 {

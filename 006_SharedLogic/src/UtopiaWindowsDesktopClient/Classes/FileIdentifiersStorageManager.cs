@@ -39,7 +39,7 @@ namespace UtopiaWindowsDesktopClient.Classes
         public void Add(string path)
         {
             var filename = Path.GetFileName(path);
-            FilesWithoutIdentifier.AddOrUpdate(filename, path, (key, value) => value);
+            FilesWithoutIdentifier.AddOrUpdate(filename, path, (key, value) => path);
         }
 
         public void Remove(string identifier)
