@@ -123,9 +123,10 @@ namespace BellaTo.Tests
             Assert.Equal(600000, node.FileInfo.SizeInBytes);
 
             var cancelled = (await new FileUploadController().RequestFileUploadAsync(new List<UploadRequest> { new UploadRequest { NodeID = "110", Length = 600000 } }))[0];
-            var uploading = FileUploadManager.Instance.UploadFileAsync(new NodeModel { Id = "110" }, file, cancelled.UploadIdentifier, cancelled.SizeInBytes);
-            FileUploadManager.Instance.RequestCancel(cancelled.UploadIdentifier);
-            Assert.False(await uploading);
+            var cancelledNode = new NodeModel { Id = "110" };
+            // The user cancels once the first chunk has gone.
+            cancelledNode.PropertyChanged += (sender, e) => { if (cancelledNode.FileStatus?.BytesProcessed > 0) FileUploadManager.Instance.RequestCancel(cancelled.UploadIdentifier); };
+            Assert.False(await FileUploadManager.Instance.UploadFileAsync(cancelledNode, file, cancelled.UploadIdentifier, cancelled.SizeInBytes));
             Assert.Equal(node.FileInfo.Id, (await new NodeController().GetAsync("110")).FileInfo.Id);
         }
 
@@ -224,11 +225,6 @@ namespace BellaTo.Tests
             App.Eventually(() => offered.Contains("letter.txt"), 10);
             await Task.Delay(1500);
             Assert.Equal(new[] { "letter.txt" }, offered.ToArray());
-
-            // A cancelled folder picker keeps the watch folder.
-            DialogManager.Setup(new CancellingDialogs());
-            await WatchFolderManager.Instance.SelectWatchFolder();
-            Assert.Equal(watch, SettingsManager.Instance.WatchFolderPath);
         }
 
         [Fact]

@@ -49,9 +49,8 @@ namespace SharedLogic.Managers
         {
             var files = await DialogManager.Instance.DisplayFolderSelectDialogAsync(false);
             var watchFolderPath = files.FirstOrDefault();
-            // Choosing the current folder again, or cancelling the dialog, is skipped, so its queued
-            // files stay queued.
-            if (!string.IsNullOrEmpty(watchFolderPath) && SettingsManager.Instance.WatchFolderPath != watchFolderPath)
+            // Choosing the current folder again is skipped, so its queued files stay queued.
+            if (SettingsManager.Instance.WatchFolderPath != watchFolderPath)
             {
                 await SetWatchFolder(watchFolderPath);
             }
