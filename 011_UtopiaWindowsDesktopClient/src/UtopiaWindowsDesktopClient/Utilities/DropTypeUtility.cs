@@ -83,20 +83,9 @@ namespace UtopiaWindowsDesktopClient.Utilities
 
         private static bool IsInternalVirtualFileDrop(IDataObject dataObject)
         {
-            if (dataObject.GetDataPresent(DataFormats.OemText))
-            {
-                var dataItem = (string)dataObject.GetData(DataFormats.OemText);
-                if (!string.IsNullOrEmpty(dataItem))
-                {
-                    var splitFiles = GetInternalFileDropIds(dataObject);
-                    if (splitFiles != null && splitFiles.Count() > 0)
-                    {
-                        return true;
-                    }
-                }
-            }
-
-            return false;
+            // GetInternalFileDropIds reads the OemText itself and gives null for anything else.
+            var splitFiles = GetInternalFileDropIds(dataObject);
+            return splitFiles != null && splitFiles.Count() > 0;
         }
 
         private static bool IsOutlookFileDrop(IDataObject dataObject)
