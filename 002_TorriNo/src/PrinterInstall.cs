@@ -205,7 +205,7 @@ namespace TorriNo
             // Created outside the try, so a failure here propagates to InstallPrinter's catch.
             CDIntfEx.CDIntfEx intf = (CDIntfEx.CDIntfEx)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("2C249CD7-79F9-422B-9FF7-D37364EF2362")));
 
-            ProgressChanged(SecondsToWait);
+            ProgressChanged(60);
 
             try
             {
@@ -214,9 +214,9 @@ namespace TorriNo
                 intf.DriverInit(AmyuniResources.PrinterName);
 
                 intf.JPeg2000Compression = JPEGCompressionEnabled;
-                intf.QualityLevel = 7;
-                intf.Resolution = 600;
-                intf.ImageOptions = AmyuniResources.PARAGRAPH_OPTIMIZATION;
+                intf.QualityLevel = (short)Enums.ImageQualityEnum.GOOD;
+                intf.Resolution = (int)Enums.ImageResolutionEnum.High;
+                intf.ImageOptions = (int)Enums.ImageOptionsEnum.IO_DOWNSAMPLE;
                 intf.FileNameOptionsEx = (int)PrintFileNameOptions.PreventDuplicateFileNames;
 
 
