@@ -33,7 +33,7 @@ namespace TorriNo
                 {
                     // Ports are stored as value names with empty data.
                     pKey.SetValue("NUL:", "");
-                    pKey.SetValue("ZENVIVO", "");
+                    pKey.SetValue(PrinterInstall.CustomPrinterPort, "");
                 }
             }
             catch (Exception ex)
@@ -66,7 +66,7 @@ namespace TorriNo
                     // Only the printer whose name matches, ignoring case, gets its port changed.
                     if (m["Name"].ToString().ToLower().Equals(printerName.ToLower()))
                     {
-                        ManagementObjectPut(m, "PortName", "ZENVIVO");
+                        ManagementObjectPut(m, "PortName", PrinterInstall.CustomPrinterPort);
                         break;
                     }
                 }
@@ -135,7 +135,6 @@ namespace TorriNo
 
             try
             {
-                PropertyInfo[] props = typeof(ManagementObject).GetProperties();
                 // Put writes the changed property back through WMI; failures are logged and
                 // rethrown.
                 managementObject[name] = value;
