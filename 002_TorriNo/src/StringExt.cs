@@ -160,7 +160,7 @@ namespace TorriNo
         public static string ConvertFromBase64(this string base64)
         {
             // Throws FormatException for input that is not valid Base64.
-            return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(base64)); ;
+            return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(base64));
         }
 
         public static string ReplaceFirst(this string text, string search, string replace)

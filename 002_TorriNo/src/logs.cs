@@ -10,22 +10,22 @@ namespace TorriNo
             DebugLogger.WriteException(e);
         }
 
-        public static void log(this Exception e, string str)
+        public static void log(this Exception e, string comments)
         {
-            DebugLogger.WriteExceptionWithComments(e,  str);
+            DebugLogger.WriteExceptionWithComments(e,  comments);
         }
 
-        public static void log(this string str1)
+        public static void log(this string text)
         {
-            DebugLogger.WriteLine("", str1);
+            DebugLogger.WriteLine("", text);
         }
 
         /// <summary>
         /// The receiver is the value and the argument the label: "x".log("Path:") writes "Path: x".
         /// </summary>
-        public static void log(this string str1, string str)
+        public static void log(this string value, string label)
         {
-            DebugLogger.WriteLine("", str + " " + str1);
+            DebugLogger.WriteLine("", label + " " + value);
         }
     }
 }
