@@ -156,11 +156,11 @@ namespace DalreRix
             // Each option adds a distinct bit, so addition acts as a bitwise OR; for example down
             // sampling plus PDF/A gives 0x0002 + 0x0008 = 0x000A.
             printer.ImageOptions = 0x0
-                                + (this.enableDownSampling ? 0x0002 : 0)
-                                + (this.enableJBig2Compression ? 0x0200 : 0)
-                                + (this.removeDuplicateImages ? 0x0001 : 0)
-                                + (this.convertToCMYK ? 0x0004 : 0)
-                                + (this.outputPDFA ? 0x0008 : 0)
+                                + (this.enableDownSampling ? (int)ImageOptionsEnum.IO_DOWNSAMPLE : 0)
+                                + (this.enableJBig2Compression ? (int)ImageOptionsEnum.IO_COMPRESSJBIG2 : 0)
+                                + (this.removeDuplicateImages ? (int)ImageOptionsEnum.IO_NODUPLICATES : 0)
+                                + (this.convertToCMYK ? (int)ImageOptionsEnum.IO_CONVERTTOCMYK : 0)
+                                + (this.outputPDFA ? (int)ImageOptionsEnum.IO_OUTPUTPDFA : 0)
                 ;
         }
 
@@ -168,11 +168,11 @@ namespace DalreRix
         {
             if (this.autoRotateDocuments)
             {
-                printer.SetPrinterParamInt("Auto rotate page content", 1);
+                printer.SetPrinterParamInt(AmyuniResources.AutoRotateDocumentsParam, 1);
             }
             else
             {
-                printer.SetPrinterParamInt("Auto rotate page content", 0);
+                printer.SetPrinterParamInt(AmyuniResources.AutoRotateDocumentsParam, 0);
             }
         }
 
@@ -210,7 +210,7 @@ namespace DalreRix
             CDIntfEx.CDIntfExClass printerInstance = new CDIntfEx.CDIntfExClass();
             // The driver name must match the installed printer, or configuration applies to
             // nothing.
-            printerInstance.DriverInit("Send To Zenvivo");
+            printerInstance.DriverInit(AmyuniResources.PrinterName);
             return printerInstance;
         }
     }
