@@ -39,16 +39,16 @@ namespace DalreRix
             }
 
             // Non-PDF input skips merging and enhancing but is still moved.
-            FileInfo filenametemp = new FileInfo(filePath);
-            if (filenametemp.Extension.ToLower() == ".pdf")
+            FileInfo printedFile = new FileInfo(filePath);
+            if (printedFile.Extension.ToLower() == ".pdf")
             {
-                DirectoryInfo dir = filenametemp.Directory;
+                DirectoryInfo dir = printedFile.Directory;
 
                 List<FileInfo> filesTracked = new List<FileInfo>();
-                filesTracked.Add(filenametemp);
+                filesTracked.Add(printedFile);
                 // Only PDFs created at or after this file's creation time count as later jobs of
                 // the same batch.
-                DateTime fstart = filenametemp.CreationTime;
+                DateTime fstart = printedFile.CreationTime;
 
                 bool doBigWaite = ClientSettings.Instance.DoPauseBig;
                 bool doSmallWaite = ClientSettings.Instance.DoPauseSmall;
@@ -102,7 +102,7 @@ namespace DalreRix
             }
 
             // A file that could not be moved is not handed to the client.
-            if (!CheckAndMoveFinalPdfToTeldarix(filenametemp))
+            if (!CheckAndMoveFinalPdfToTeldarix(printedFile))
                 return;
 
             ZenvivoWindowsCommunicationUtilities.StartStoreProcess();
