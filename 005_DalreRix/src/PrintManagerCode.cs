@@ -206,7 +206,7 @@ namespace DalreRix
                 CDIntfEx.Document tempdoc = new DocumentClass();
                 tempdoc.SetLicenseKey("sybeLix", "YOUR-PDF-LICENSE-KEY");
                 tempdoc.Open(filePath);
-                tempdoc.Optimize(1);
+                tempdoc.Optimize(AmyuniResources.LINE_OPTIMIZATION);
                 SetBookmarks(tempdoc);
                 tempdoc.Save(filePath);
             }
