@@ -1,6 +1,3 @@
-using UtopiaAPIAccess.Classes;
-using UtopiaAPIAccess.Managers;
-using Newtonsoft.Json;
 using System;
 using Newtonsoft.Json;
 using BelsaVan.Classes;

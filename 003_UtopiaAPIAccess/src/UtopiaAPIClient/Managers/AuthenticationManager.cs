@@ -1,6 +1,3 @@
-using UtopiaAPIAccess.Classes;
-using UtopiaAPIAccess.Controllers;
-using Newtonsoft.Json;
 using Serilog;
 using System;
 using Newtonsoft.Json;
