@@ -137,8 +137,8 @@ namespace UtopiaAPIAccess.Controllers
                 // UTF8Encoding(false) omits the byte-order mark, so the body starts directly with
                 // the JSON.
                 var encoding = new UTF8Encoding(false);
-                var jsonToBeConvertedToObject = Newtonsoft.Json.JsonConvert.SerializeObject(toBeJSON);
-                request.Content = new StringContent(jsonToBeConvertedToObject, encoding, "application/json");
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(toBeJSON);
+                request.Content = new StringContent(json, encoding, "application/json");
             }
 
             request.Headers.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
