@@ -119,7 +119,7 @@ namespace UtopiaAPIAccess.Managers
             {
                 if (File.Exists(ServerSettingsFilePath))
                 {
-                    var jsonObject = File.ReadAllText(ServerSettingsFilePath);;
+                    var jsonObject = File.ReadAllText(ServerSettingsFilePath);
                     if (!string.IsNullOrEmpty(jsonObject))
                     {
                         _endpointSettings = Newtonsoft.Json.JsonConvert.DeserializeObject<EndpointSettings>(jsonObject);
