@@ -26,7 +26,7 @@ namespace BelsaVan.Classes
     /// <summary>
     /// Assigns a profile to a node.
     /// </summary>
-    public class NodeProdocumentRequest
+    public class NodeProfileRequest
     {
         [JsonProperty("profileID")]
         public int ProfileID { get; set; }
