@@ -37,10 +37,10 @@ namespace BelsaVan.Classes
             {
                 // The field is read as an int, so the enum must be sent as its number; a missing
                 // or null field gives an exception here.
-                var assSupportedType = (AuthenticationTypeEnum)jObject
+                var requestType = (AuthenticationTypeEnum)jObject
                     .Value<int>("authenticationRequestType");
 
-                switch (assSupportedType)
+                switch (requestType)
                 {
                     case AuthenticationTypeEnum.Username_Password:
                         return new LoginAuthenticationRequest();
