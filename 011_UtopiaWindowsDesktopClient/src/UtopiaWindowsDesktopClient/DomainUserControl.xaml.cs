@@ -229,7 +229,7 @@ namespace UtopiaWindowsDesktopClient
             string preparedAddress = PrepareUrl(address);
             // Validation runs on the raw input, not on preparedAddress, so a typed scheme makes
             // the digit-and-punctuation check fail and the address passes as a host name.
-            if (!IsValidServerAddressAsync(address))
+            if (!IsValidServerAddress(address))
             {
                 pbStatus.Visibility = Visibility.Collapsed;
                 await DisplayServerMessage("Server address with wrong format", AlertTypeEnum.Warning);
@@ -307,7 +307,7 @@ namespace UtopiaWindowsDesktopClient
             return ValidServerUrls.Contains(lastTwoDomains);
         }
 
-        private bool IsValidServerAddressAsync(string address)
+        private bool IsValidServerAddress(string address)
         {
             try
             {
