@@ -50,8 +50,8 @@ namespace UtopiaWindowsDesktopClient.Managers
             // then the files are streamed. A model without FileInfo, or a file of 1,000,000,000
             // bytes or more, sends the whole drag through the marker-file path. An empty list also
             // gives true.
-            bool containsLargeFiles = models.All(i => i.FileInfo != null && i.FileInfo.SizeInBytes < 1000000000L);
-            if (containsLargeFiles)
+            bool allFilesStreamable = models.All(i => i.FileInfo != null && i.FileInfo.SizeInBytes < LocalGlobals.MaxVirtualFileSize);
+            if (allFilesStreamable)
             {
                 HandleVirtualFileDrag(models, itemDragged);
             }
