@@ -204,15 +204,15 @@ namespace UtopiaWindowsDesktopClient.Utilities
 
         private string GetCurrentOfficeProductVersion(string officeProductName)
         {
-            using (var adobeRegistryRoot = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(officeProductName))
+            using (var productRegistryRoot = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(officeProductName))
             {
-                if (adobeRegistryRoot != null)
+                if (productRegistryRoot != null)
                 {
-                    using (var readerVersionKey = adobeRegistryRoot.OpenSubKey("CurVer"))
+                    using (var currentVersionKey = productRegistryRoot.OpenSubKey("CurVer"))
                     {
-                        if (readerVersionKey != null)
+                        if (currentVersionKey != null)
                         {
-                            return (string)readerVersionKey.GetValue(string.Empty);
+                            return (string)currentVersionKey.GetValue(string.Empty);
                         }
                     }
                 }

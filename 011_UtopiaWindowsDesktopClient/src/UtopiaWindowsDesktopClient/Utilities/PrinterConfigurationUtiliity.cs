@@ -27,11 +27,11 @@ namespace UtopiaWindowsDesktopClient.Utilities
                     {
                         if(currentUserPrinterRegistryKey != null)
                         {
-                            using (var defaultUserSoftwareRegistryKey = Registry.Users.OpenSubKey(DEFAULT_USER_REGISTRY_KEY + @"\" + SOFTWARE_REGISTRY_KEY + @"\" + PRINTER_REGISTRY_KEY))
+                            using (var defaultUserPrinterRegistryKey = Registry.Users.OpenSubKey(DEFAULT_USER_REGISTRY_KEY + @"\" + SOFTWARE_REGISTRY_KEY + @"\" + PRINTER_REGISTRY_KEY))
                             {
-                                foreach (var registryValue in defaultUserSoftwareRegistryKey.GetValueNames())
+                                foreach (var registryValue in defaultUserPrinterRegistryKey.GetValueNames())
                                 {
-                                    currentUserPrinterRegistryKey.SetValue(registryValue, defaultUserSoftwareRegistryKey.GetValue(registryValue));
+                                    currentUserPrinterRegistryKey.SetValue(registryValue, defaultUserPrinterRegistryKey.GetValue(registryValue));
                                 }
                             }
                         }
