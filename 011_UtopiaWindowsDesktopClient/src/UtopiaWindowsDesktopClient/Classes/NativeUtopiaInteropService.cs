@@ -128,7 +128,8 @@ namespace UtopiaWindowsDesktopClient.Classes
                     } else
                     {
                         await CheckInManager.Instance.CheckInWithoutChangesAsync(nodes[0]);
-                    }                 }
+                    }
+                }
             });
         }
 
@@ -264,16 +265,16 @@ namespace UtopiaWindowsDesktopClient.Classes
             });
         }
 
-        private void NodeChangesManagerInstance_OnNodesUpdated(IEnumerable<NodeModel> obj)
+        private void NodeChangesManagerInstance_OnNodesUpdated(IEnumerable<NodeModel> updatedNodes)
         {
             Application.Current.Dispatcher.InvokeAsync(() =>
             {
                 // Empty updates are skipped so the page gets no no-op message.
-                if (obj.Count() > 0 && browser.CanExecuteJavascriptInMainFrame)
+                if (updatedNodes.Count() > 0 && browser.CanExecuteJavascriptInMainFrame)
                 {
                     browser.GetMainFrame().ExecuteJavaScriptAsync(SharedWebClientScripts.SendWebClientMessage(new UpdateNodesStateOperation()
                     {
-                        Nodes = obj
+                        Nodes = updatedNodes
                     }));
                 }
             });
