@@ -13,12 +13,12 @@ namespace UtopiaWindowsDesktopClient.Classes
         public List<string> GetDragNodeIDs()
         {
             // Ids are separated by commas. A null selection is treated as empty.
-            List<string> ListOfNodeIDsBeingDraged = new List<string>((SelectedNodeIds ?? string.Empty).Split(','));
+            List<string> nodeIDsInSelection = new List<string>((SelectedNodeIds ?? string.Empty).Split(','));
             // If the dragged node is not in the selection, only that node is dragged. For example,
             // selection "a,b" with NodeId "c" gives ["c"], and with NodeId "b" gives ["a","b"].
-            if (ListOfNodeIDsBeingDraged.Contains(NodeId))
+            if (nodeIDsInSelection.Contains(NodeId))
             {
-                return ListOfNodeIDsBeingDraged;
+                return nodeIDsInSelection;
             }
             else
             {
