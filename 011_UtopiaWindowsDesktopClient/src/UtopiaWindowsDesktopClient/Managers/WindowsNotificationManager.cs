@@ -5,7 +5,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using UtopiaWindowsDesktopClient.Classes.Extensions;
-using MESS_TYPE = Notification.Wpf.NotificationType;
 
 namespace UtopiaWindowsDesktopClient.Managers
 {
