@@ -126,7 +126,7 @@ namespace UtopiaWindowsDesktopClient
             {
                 // This throws when the path does not exist, which the message treats as the
                 // printer not being installed.
-                Process.Start((LocalGlobals.CurrentPrinterExePath));
+                Process.Start(LocalGlobals.CurrentPrinterExePath);
             }
             catch (Exception ex)
             {
