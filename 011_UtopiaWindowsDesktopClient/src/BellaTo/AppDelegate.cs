@@ -175,17 +175,17 @@ namespace BellaTo
         {
             Log.Fatal(exceptionEventArgs.ExceptionObject as Exception, "UNHANDLED_EXCEPTION_ERROR");
 
-            DisplayUndhandledExceptionAlert(exceptionEventArgs.ExceptionObject as Exception);
+            DisplayUnhandledExceptionAlert(exceptionEventArgs.ExceptionObject as Exception);
         }
 
         private void CatchUnobservedTaskException(object sender, UnobservedTaskExceptionEventArgs exceptionEventArgs)
         {
             Log.Fatal(exceptionEventArgs.Exception, "UNHANDLED_EXCEPTION_ERROR");
 
-            DisplayUndhandledExceptionAlert(exceptionEventArgs.Exception);
+            DisplayUnhandledExceptionAlert(exceptionEventArgs.Exception);
         }
 
-        private void DisplayUndhandledExceptionAlert(Exception e)
+        private void DisplayUnhandledExceptionAlert(Exception e)
         {
             var displayRequest = new DisplayDialogRequest()
             {

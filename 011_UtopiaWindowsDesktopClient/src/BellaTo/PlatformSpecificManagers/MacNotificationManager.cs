@@ -22,7 +22,7 @@ namespace BellaTo.PlatformSpecificManagers
         {
             NSUserNotificationCenter.DefaultUserNotificationCenter.DidActivateNotification += OnNotificationClick;
             // Returning true shows notifications even when the app is in front.
-            NSUserNotificationCenter.DefaultUserNotificationCenter.ShouldPresentNotification = (NSUserNotificationCenter UserNotificationCenter, NSUserNotification userNotification) =>
+            NSUserNotificationCenter.DefaultUserNotificationCenter.ShouldPresentNotification = (NSUserNotificationCenter center, NSUserNotification userNotification) =>
             {
                 return true;
             };
@@ -115,15 +115,15 @@ namespace BellaTo.PlatformSpecificManagers
         /// <summary>
         /// Hides the notification after the specified time limit.
         /// </summary>
-        /// <param name="checkInSuccessfulNotification">Notification to hide.</param>
-        private void HideNotificationAfterSpecifiedTimeLimit(NSUserNotification checkInSuccessfulNotification, TimeSpan timespan)
+        /// <param name="notification">Notification to hide.</param>
+        private void HideNotificationAfterSpecifiedTimeLimit(NSUserNotification notification, TimeSpan timespan)
         {
             Task.Run(async () =>
             {
                 // The notification is removed even if a newer one with the same identifier has
                 // replaced it by then.
                 await Task.Delay(timespan);
-                NSUserNotificationCenter.DefaultUserNotificationCenter.RemoveDeliveredNotification(checkInSuccessfulNotification);
+                NSUserNotificationCenter.DefaultUserNotificationCenter.RemoveDeliveredNotification(notification);
             });
         }
 

@@ -268,10 +268,10 @@ namespace BellaTo.PlatformSpecificManagers
                     break;
                 case "DOWNLOAD_SYSTEM_LOGS":
                     {
-                        var sytemLogsContent = message.Body.ToString();
+                        var systemLogsContent = message.Body.ToString();
                         Task.Run(async () =>
                         {
-                            string path = await FileDownloadManager.Instance.DownloadSystemLogs(sytemLogsContent);
+                            string path = await FileDownloadManager.Instance.DownloadSystemLogs(systemLogsContent);
 
                             FileOpenUtilities.OpenFile(path);
                         });

@@ -12,15 +12,15 @@ namespace BellaTo.Utilities
         {
             // The semaphore is taken once here, so the await below blocks until some code calls
             // Release.
-            var semaphorSlim = new SemaphoreSlim(initialCount: 1, maxCount: 1);
-            semaphorSlim.Wait();
+            var semaphoreSlim = new SemaphoreSlim(initialCount: 1, maxCount: 1);
+            semaphoreSlim.Wait();
 
             NSApplication.SharedApplication.BeginInvokeOnMainThread(() =>
             {
                 NSWindowUtilities.MainWindow.Close();
             });
 
-            await semaphorSlim.WaitAsync();
+            await semaphoreSlim.WaitAsync();
         }
     }
 }

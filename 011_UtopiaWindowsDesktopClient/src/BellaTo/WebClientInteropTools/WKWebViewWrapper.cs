@@ -21,7 +21,7 @@ namespace BellaTo.WebClientInteropTools
     /// </summary>
     public class WKWebViewWrapper : WKWebView, INSDraggingSource
     {
-        private NSData _orginalPasteboardItemData;
+        private NSData _originalPasteboardItemData;
 
         public WKWebViewWrapper(NSCoder coder) : base(coder)
         {
@@ -46,13 +46,13 @@ namespace BellaTo.WebClientInteropTools
         {
             // The original string is kept so PerformDragOperation can restore it. An empty
             // pasteboard makes index 0 throw.
-            _orginalPasteboardItemData = pasteboard.PasteboardItems[0]?.GetDataForType(NSPasteboard.NSPasteboardTypeString);
+            _originalPasteboardItemData = pasteboard.PasteboardItems[0]?.GetDataForType(NSPasteboard.NSPasteboardTypeString);
             WebClientDragData dragData = null;
             try
             {
                 // Non-JSON drag text throws and is swallowed, which leaves dragData null, so an
                 // ordinary drag follows.
-                dragData = Newtonsoft.Json.JsonConvert.DeserializeObject<WebClientDragData>(_orginalPasteboardItemData?.ToString() ?? string.Empty);
+                dragData = Newtonsoft.Json.JsonConvert.DeserializeObject<WebClientDragData>(_originalPasteboardItemData?.ToString() ?? string.Empty);
             }
             catch
             {
@@ -77,7 +77,7 @@ namespace BellaTo.WebClientInteropTools
                 sender.DraggingPasteboard.ClearContents();
 
                 var pasteboardItem = new NSPasteboardItem();
-                pasteboardItem.SetDataForType(_orginalPasteboardItemData, NSPasteboard.NSPasteboardTypeString);
+                pasteboardItem.SetDataForType(_originalPasteboardItemData, NSPasteboard.NSPasteboardTypeString);
 
                 sender.DraggingPasteboard.WriteObjects(new INSPasteboardWriting[] { pasteboardItem });
             }
