@@ -95,7 +95,7 @@ namespace BellaTo.PlatformSpecificManagers
                                         // Ending the sheet with a return code runs the BeginSheet
                                         // callback with that code, which releases the lock. If no
                                         // sheet is attached, the exception is only logged.
-                                        NSWindowUtilities.MainWindow.EndSheet(NSWindowUtilities.MainWindow.AttachedSheet, (IntPtr)DetermineAlertResponseCode(dialogRequest.AutoDismissButtonResponse));
+                                        NSWindowUtilities.MainWindow.EndSheet(NSWindowUtilities.MainWindow.AttachedSheet, DetermineAlertResponseCode(dialogRequest.AutoDismissButtonResponse));
                                     } catch (Exception ex) {
                                         Serilog.Log.Fatal(ex, "Error auto-dismissing sheet");
                                     }
@@ -339,7 +339,7 @@ namespace BellaTo.PlatformSpecificManagers
                 // Subtracting 1001 gives the index of the visible button, e.g. "Zenvivo UK"
                 // returns 1002, giving index 1. "Cancel" gives index 5 and falls to the default
                 // case, which does nothing.
-                nint buttonIndex = response - (nint)BUTTON_2_MODAL_RESPONSE;
+                nint buttonIndex = response - BUTTON_2_MODAL_RESPONSE;
 
                 switch ((int)buttonIndex) {
                     case 0:

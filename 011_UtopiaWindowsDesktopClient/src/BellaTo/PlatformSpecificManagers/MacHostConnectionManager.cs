@@ -19,7 +19,7 @@ namespace BellaTo.PlatformSpecificManagers
         {
             get
             {
-                if ((object)_instance == null)
+                if (_instance == null)
                 {
                     _instance = new MacHostConnectionManager();
                 }
