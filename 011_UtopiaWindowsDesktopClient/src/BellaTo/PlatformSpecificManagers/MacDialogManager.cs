@@ -82,9 +82,9 @@ namespace BellaTo.PlatformSpecificManagers
                 // interval is positive.
                 if (!(dialogRequest.ShouldAutoDismissFn is null) && dialogRequest.ShouldAutoDismissIntervalInSeconds > 0) {
                     Task.Run(async () => {
-                        // The delay multiplies by 1000 (the value of BUTTON_1_MODAL_RESPONSE) to
-                        // turn seconds into milliseconds, e.g. 5 seconds waits 5000 ms.
-                        await Task.Delay(dialogRequest.ShouldAutoDismissIntervalInSeconds * BUTTON_1_MODAL_RESPONSE);
+                        // The delay multiplies by 1000 to turn seconds into milliseconds, e.g. 5
+                        // seconds waits 5000 ms.
+                        await Task.Delay(dialogRequest.ShouldAutoDismissIntervalInSeconds * 1000);
                         // While the lock is still held, no answer has arrived yet. Once the answer
                         // is in, CurrentCount stays 1 and polling stops.
                         while (waitingOnUserResponseLock.CurrentCount == 0) {
@@ -102,7 +102,7 @@ namespace BellaTo.PlatformSpecificManagers
                                 });
                                 break;
                             }
-                            await Task.Delay(dialogRequest.ShouldAutoDismissIntervalInSeconds * BUTTON_1_MODAL_RESPONSE);
+                            await Task.Delay(dialogRequest.ShouldAutoDismissIntervalInSeconds * 1000);
                         }
                     });
                 }
@@ -198,7 +198,7 @@ namespace BellaTo.PlatformSpecificManagers
                 };
                 panel.BeginSheet(NSWindowUtilities.MainWindow, (result) => {
                     // 1 is the panel's OK response. Any other result adds no paths.
-                    if (result == 1) {
+                    if (result == (int)NSModalResponse.OK) {
                         response.AddRange(panel.Urls.Select(i => i.Path));
                     }
 
@@ -231,7 +231,7 @@ namespace BellaTo.PlatformSpecificManagers
                 };
 
                 panel.BeginSheet(NSWindowUtilities.MainWindow, (result) => {
-                    if (result == 1) {
+                    if (result == (int)NSModalResponse.OK) {
                         response.AddRange(panel.Urls.Select(i => i.Path));
                     }
 
