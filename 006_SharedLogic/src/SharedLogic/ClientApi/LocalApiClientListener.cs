@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Serilog;
 using SharedLogic.ClientApi.Utilities;
+using SharedLogic.Configuration;
 using SharedLogic.Managers;
 using System;
 using System.Collections.Generic;
@@ -130,7 +131,7 @@ namespace SharedLogic.ClientApi
 			if(authUser == null || authUser.UserID != (SessionManager.Instance.GetAuthUser()?.UserID ?? -1))
 			{
 				UtopiaException ex = new UtopiaException(BelsaVan.Enums.ExceptionTypeEnum.Authentication);
-				Log.Fatal("AUTH_USER_NOT_AUTHENTICATED_ERROR", ex);
+				Log.Fatal(ErrorMessageTemplates.AUTH_USER_NOT_AUTHENTICATED_ERROR, ex);
 				throw ex;
 			}
 		}

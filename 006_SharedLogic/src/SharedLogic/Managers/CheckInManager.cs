@@ -219,7 +219,7 @@ namespace SharedLogic.Managers
             var isUtopiaException = e is UtopiaException;
             if (!isUtopiaException)
             {
-                Log.Error(e, "CHECK_IN_FAILED_UNKNOWN_ERROR");
+                Log.Error(e, ErrorMessageTemplates.CHECK_IN_FAILED_UNKNOWN_ERROR);
             }
 
             await DialogManager.Instance.DisplayAlertDialogAsync(new DisplayDialogRequest()

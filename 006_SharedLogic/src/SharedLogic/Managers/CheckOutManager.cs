@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using SharedLogic.Classes;
+using SharedLogic.Configuration;
 using SharedLogic.Enums;
 using SharedLogic.Interfaces;
 using SharedLogic.PlatformSpecificManagers;
@@ -95,7 +96,7 @@ namespace SharedLogic.Managers
 			}
 			catch (Exception e)
 			{
-				Serilog.Log.Error(e, "CHECK_OUT_FILE_ERROR");
+				Serilog.Log.Error(e, ErrorMessageTemplates.CHECK_OUT_FILE_ERROR);
 				await DialogManager.Instance.DisplayAlertDialogAsync(
 					new DisplayDialogRequest()
 					{
@@ -142,7 +143,7 @@ namespace SharedLogic.Managers
 			}
 			catch (Exception e)
 			{
-				Serilog.Log.Error(e, "CHECK_OUT_FILE_ERROR");
+				Serilog.Log.Error(e, ErrorMessageTemplates.CHECK_OUT_FILE_ERROR);
 				await DialogManager.Instance.DisplayAlertDialogAsync(
 					new DisplayDialogRequest()
 					{

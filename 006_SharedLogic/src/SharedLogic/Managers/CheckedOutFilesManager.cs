@@ -187,7 +187,7 @@ namespace SharedLogic.Managers
                 }
                 catch (Exception e)
                 {
-                    Log.Fatal(e, "CHECKED_OUT_FILE_WATCHER_ERROR");
+                    Log.Fatal(e, ErrorMessageTemplates.CHECKED_OUT_FILE_WATCHER_ERROR);
                 }
                 finally
                 {

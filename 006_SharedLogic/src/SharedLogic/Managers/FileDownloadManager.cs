@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using SharedLogic.Classes;
+using SharedLogic.Configuration;
 using SharedLogic.Enums;
 using SharedLogic.PlatformSpecificManagers;
 using SharedLogic.Utilities;
@@ -180,7 +181,7 @@ namespace SharedLogic.Managers
 			}
 			catch (Exception e)
 			{
-				Serilog.Log.Fatal(e, "FILE_DOWNLOAD_ERROR");
+				Serilog.Log.Fatal(e, ErrorMessageTemplates.FILE_DOWNLOAD_ERROR);
 				if (fileCreated)
 				{
 					File.Delete(filePath);
@@ -225,7 +226,7 @@ namespace SharedLogic.Managers
 			}
 			catch (Exception e)
 			{
-				Serilog.Log.Fatal(e, "ZIP_FILE_DOWNLOAD_ERROR");
+				Serilog.Log.Fatal(e, ErrorMessageTemplates.ZIP_FILE_DOWNLOAD_ERROR);
 				if (fileCreated)
 				{
 					File.Delete(filePath);

@@ -1,4 +1,5 @@
 using SharedLogic.Classes;
+using SharedLogic.Configuration;
 using SharedLogic.Utilities;
 using System;
 using System.Threading.Tasks;
@@ -151,7 +152,7 @@ namespace SharedLogic.Managers
             var isUtopiaException = e is UtopiaException;
             if (!isUtopiaException)
             {
-                Log.Fatal(e, "FILE_UPLOAD_ERROR");
+                Log.Fatal(e, ErrorMessageTemplates.FILE_UPLOAD_ERROR);
             }
 
             await DialogManager.Instance.DisplayAlertDialogAsync(new DisplayDialogRequest

@@ -1,4 +1,5 @@
 using SharedLogic.Classes;
+using SharedLogic.Configuration;
 using SharedLogic.Enums;
 using SharedLogic.PlatformSpecificManagers;
 using System;
@@ -90,7 +91,7 @@ namespace SharedLogic.Managers
             catch (Exception e)
             {
                 await DisplayInvalidQuickLinkAlertAsync();
-                Serilog.Log.Error(e, "INVALID_QUICK_LINK_ERROR");
+                Serilog.Log.Error(e, ErrorMessageTemplates.INVALID_QUICK_LINK_ERROR);
             }
 
             return null;

@@ -9,6 +9,7 @@ using UtopiaAPIClient.Managers;
 using BelsaVan.Classes;
 using BelsaVan.Enums;
 using BelsaVan.Utilities;
+using SharedLogic.Configuration;
 
 namespace SharedLogic.Managers
 {
@@ -177,7 +178,7 @@ namespace SharedLogic.Managers
             if (!IsAuthenticated)
             {
                 var utopiaException = new UtopiaException(ExceptionTypeEnum.Authentication);
-                Serilog.Log.Fatal("SESSION_MANAGER_NOT_AUTHENTICATED_ERROR", utopiaException);
+                Serilog.Log.Fatal(ErrorMessageTemplates.SESSION_MANAGER_NOT_AUTHENTICATED_ERROR, utopiaException);
                 throw utopiaException;
             }
         }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Threading;
 using UtopiaClientSharedResources.Utilities;
 using SharedLogic.Classes;
+using SharedLogic.Configuration;
 using SharedLogic.Utilities;
 using Serilog;
 
@@ -79,7 +80,7 @@ namespace SharedLogic.Managers
             }
             catch (Exception e)
             {
-                Log.Error(e, "LOAD_SETTING_ERROR");
+                Log.Error(e, ErrorMessageTemplates.LOAD_SETTING_ERROR);
             }
             finally
             {
@@ -272,7 +273,7 @@ namespace SharedLogic.Managers
             }
             catch (Exception e)
             {
-                Log.Error(e, "SAVE_SETTINGS_ERROR");
+                Log.Error(e, ErrorMessageTemplates.SAVE_SETTINGS_ERROR);
             }
             finally
             {

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using SharedLogic.Classes;
+using SharedLogic.Configuration;
 using SharedLogic.Interfaces;
 using SharedLogic.PlatformSpecificManagers;
 using SharedLogic.Utilities;
@@ -97,7 +98,7 @@ namespace SharedLogic.Managers
                 }
                 catch (Exception e)
                 {
-                    Log.Fatal(e, "WATCH_FOLDER_ON_FILE_UPLOAD_COMPLETE_ERROR");
+                    Log.Fatal(e, ErrorMessageTemplates.WATCH_FOLDER_ON_FILE_UPLOAD_COMPLETE_ERROR);
                 }
                 finally
                 {
@@ -126,7 +127,7 @@ namespace SharedLogic.Managers
                 }
                 catch (Exception e)
                 {
-                    Log.Fatal(e, "WATCH_FOLDER_FILE_WATCHING_ERROR");
+                    Log.Fatal(e, ErrorMessageTemplates.WATCH_FOLDER_FILE_WATCHING_ERROR);
                 }
                 finally
                 {
@@ -209,7 +210,7 @@ namespace SharedLogic.Managers
             }
             catch (Exception e)
             {
-                Log.Fatal(e, "WATCH_FOLDER_TRY_QUEUE_FOR_UPLOAD_ERROR");
+                Log.Fatal(e, ErrorMessageTemplates.WATCH_FOLDER_TRY_QUEUE_FOR_UPLOAD_ERROR);
             }
         }
 
