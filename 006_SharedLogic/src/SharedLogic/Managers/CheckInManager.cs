@@ -12,7 +12,6 @@ using UtopiaAPIAccess.Controllers;
 using BelsaVan.Classes;
 using BelsaVan.Enums;
 using BelsaVan.Utilities;
-using SharedLogic;
 
 
 namespace SharedLogic.Managers
@@ -77,7 +76,7 @@ namespace SharedLogic.Managers
                 await DialogManager.Instance.DisplayAlertDialogAsync(new DisplayDialogRequest()
                 {
                     Title = ERROR_TITLE,
-                    Message = string.Format(FILE_NOT_RELEASED_ERROR_MESSAGE_TEMPLATE, (object)node.Name),
+                    Message = string.Format(FILE_NOT_RELEASED_ERROR_MESSAGE_TEMPLATE, node.Name),
                     AlertType = AlertTypeEnum.Warning,
                     IsModal = true,
                 });
@@ -225,7 +224,7 @@ namespace SharedLogic.Managers
             await DialogManager.Instance.DisplayAlertDialogAsync(new DisplayDialogRequest()
             {
                 Title = ERROR_TITLE,
-                Message = isUtopiaException ? e.Message : string.Format(UNKNOWN_ERROR_MESSAGE_TEMPLATE, (object)node.Name),
+                Message = isUtopiaException ? e.Message : string.Format(UNKNOWN_ERROR_MESSAGE_TEMPLATE, node.Name),
                 AlertType = AlertTypeEnum.Warning,
                 IsModal = true,
             });

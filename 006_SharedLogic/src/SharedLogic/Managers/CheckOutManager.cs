@@ -73,7 +73,7 @@ namespace SharedLogic.Managers
 			else
 			{
 				// Only keep last one in queue
-				_nodeFileIdsToCheckOut.TryDequeue(out string tempNodeId);
+				_nodeFileIdsToCheckOut.TryDequeue(out _);
 				_nodeFileIdsToCheckOut.Enqueue(nodeId);
 			}
 		}

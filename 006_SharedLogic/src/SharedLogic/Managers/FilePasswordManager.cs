@@ -43,9 +43,7 @@ namespace SharedLogic.Managers
 				IsModal = false
 			};
 
-			DisplayDialogResponse filePasswordResult = await DialogManager.Instance.DisplayTextDialogAsync(filePasswordRequest);
-
-			return filePasswordResult;
+			return await DialogManager.Instance.DisplayTextDialogAsync(filePasswordRequest);
 		}
 	}
 }

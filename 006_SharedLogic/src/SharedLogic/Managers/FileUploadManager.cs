@@ -112,7 +112,7 @@ namespace SharedLogic.Managers
             }
             finally
             {
-                currentUploads.TryRemove(uploadIdentifier, out var fileStatus);
+                currentUploads.TryRemove(uploadIdentifier, out _);
             }
         }
 

@@ -153,7 +153,7 @@ namespace SharedLogic.Managers
                 {
                     // Remove deleted file from queue
                     PendingFilesManager.Instance.RemoveFile(_filesQueued[currentlyTrackingFile]);
-                    _filesQueued.TryRemove(currentlyTrackingFile, out FileItem fileToRemove);
+                    _filesQueued.TryRemove(currentlyTrackingFile, out _);
                 }
             }
         }

@@ -16,7 +16,7 @@ namespace SharedLogic.Utilties
             {
                 using (var httpClient = HttpClientUtility.GetHttpClient())
                 {
-                    var result = await httpClient.GetAsync(baseUrl, HttpCompletionOption.ResponseHeadersRead);
+                    await httpClient.GetAsync(baseUrl, HttpCompletionOption.ResponseHeadersRead);
                     return ConnectionTestResult.OK;
                 }
             }
