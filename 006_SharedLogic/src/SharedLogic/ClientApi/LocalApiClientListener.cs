@@ -62,10 +62,10 @@ namespace SharedLogic.ClientApi
 			using var response = context.Response;
 			try
 			{
-				bool isPublicMehtod = (bool?)ClientApiRouteUtilities.GetEndpoint(context.Request.Url.AbsolutePath)?.CustomAttributes
+				bool isPublicMethod = (bool?)ClientApiRouteUtilities.GetEndpoint(context.Request.Url.AbsolutePath)?.CustomAttributes
 					.FirstOrDefault(a => a.AttributeType == typeof(ClientApiRoute))
 					.ConstructorArguments.FirstOrDefault(n => n.ArgumentType == typeof(bool)).Value ?? true;
-				if (isPublicMehtod)
+				if (isPublicMethod)
 				{
 					if (!await RouteRequestAsync(context))
 					{

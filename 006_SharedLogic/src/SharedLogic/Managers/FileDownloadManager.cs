@@ -37,7 +37,7 @@ namespace SharedLogic.Managers
 		{
 		}
 
-		public async Task<string> DowloadToDirectoryAsync(Node node, string directoryPath, string password = null, long? fileVersionID = null)
+		public async Task<string> DownloadToDirectoryAsync(Node node, string directoryPath, string password = null, long? fileVersionID = null)
 		{
 			try
 			{

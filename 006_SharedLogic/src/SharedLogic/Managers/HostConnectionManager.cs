@@ -108,7 +108,7 @@ namespace SharedLogic.Managers
                     if (retryTestResult == ConnectionTestResult.Error)
                     {
                         // Failed retry
-                        response = await DialogManager.Instance.DisplayRetryConnectToToHostFailedDialogAsync();
+                        response = await DialogManager.Instance.DisplayRetryConnectToHostFailedDialogAsync();
                     }
                     else
                     {

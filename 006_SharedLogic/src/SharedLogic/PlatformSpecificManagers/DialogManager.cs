@@ -29,15 +29,15 @@ namespace SharedLogic.PlatformSpecificManagers
         /// </summary>
         public async Task<DisplayDialogResponse> DisplayCantConnectToHostDialogAsync()
         {
-            return await DisplayCantConnectToToHostDialogAsync(true);
+            return await DisplayCantConnectToHostDialogAsync(true);
         }
 
         /// <summary>
         /// Used after a retry has failed. The message then opens with "Retry failed."
         /// </summary>
-        public async Task<DisplayDialogResponse> DisplayRetryConnectToToHostFailedDialogAsync()
+        public async Task<DisplayDialogResponse> DisplayRetryConnectToHostFailedDialogAsync()
         {
-            return await DisplayCantConnectToToHostDialogAsync(false);
+            return await DisplayCantConnectToHostDialogAsync(false);
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace SharedLogic.PlatformSpecificManagers
         /// <summary>
         /// Displays can't connect to host  dialog. 
         /// </summary>
-        private async Task<DisplayDialogResponse> DisplayCantConnectToToHostDialogAsync(bool firstError)
+        private async Task<DisplayDialogResponse> DisplayCantConnectToHostDialogAsync(bool firstError)
         {
             // When firstError is true the prefix is empty, so the message starts with a space.
             return await DisplayAlertDialogAsync(new DisplayDialogRequest()

@@ -84,7 +84,7 @@ namespace SharedLogic.Utilties
             }
         }
 
-        protected async Task DownloadUpdateFileAsync(string installerUrl, string destinationFilePath, long expectedSizeOfInstallernInBytes = 0)
+        protected async Task DownloadUpdateFileAsync(string installerUrl, string destinationFilePath, long expectedSizeOfInstallerInBytes = 0)
         {
             var request = new HttpRequestMessage()
             {
@@ -103,7 +103,7 @@ namespace SharedLogic.Utilties
                     {
                         using (ProgressStream ps = new ProgressStream(fs))
                         {
-                            DialogManager.Instance.DisplayUpdateDownloadProgressDialog(ps, response.Content.Headers.ContentLength.HasValue? response.Content.Headers.ContentLength.Value: expectedSizeOfInstallernInBytes);
+                            DialogManager.Instance.DisplayUpdateDownloadProgressDialog(ps, response.Content.Headers.ContentLength.HasValue? response.Content.Headers.ContentLength.Value: expectedSizeOfInstallerInBytes);
                             await responseStream.CopyToAsync(ps);
                         }
                     }
