@@ -151,9 +151,9 @@ namespace SharedLogic.ClientApi
 			var endpoint = ClientApiRouteUtilities.GetEndpoint(context.Request.Url.AbsolutePath);
 			if (endpoint != null)
 			{
-				object m = GetAPIController(context, endpoint);
+				object controller = GetAPIController(context, endpoint);
 				var args = GetEndpointParams(endpoint, context);
-				var res = endpoint.Invoke(m, args.ToArray());
+				var res = endpoint.Invoke(controller, args.ToArray());
 				if (res is Task task)
 				{
 					await task;

@@ -115,19 +115,19 @@ namespace SharedLogic.Managers
 				// No local record means a full check-out; a record of a different file version, or
 				// a node with no check-out info, means asking before replacing; otherwise the
 				// existing local copy is reopened.
-				CheckedOutFileInfo checkedInOutFileInfo = await CheckedOutFilesManager.Instance.GetCheckedOutFileInfo(node.Id);
-				if (checkedInOutFileInfo == null)
+				CheckedOutFileInfo checkedOutFileInfo = await CheckedOutFilesManager.Instance.GetCheckedOutFileInfo(node.Id);
+				if (checkedOutFileInfo == null)
 				{
 					await CheckOutFileAsync(node);
 				}
-				else if (checkedInOutFileInfo.Node.FileInfo.Id != node.FileInfo.Id || node.CheckoutInfo == null)
+				else if (checkedOutFileInfo.Node.FileInfo.Id != node.FileInfo.Id || node.CheckoutInfo == null)
 				{
-					await HandleOldVersionCheckedOutAsync(node, checkedInOutFileInfo);
+					await HandleOldVersionCheckedOutAsync(node, checkedOutFileInfo);
 				}
 				else
 				{
-					Process process = FileOpenUtilities.OpenFile(checkedInOutFileInfo.FilePath);
-					await CheckedOutFilesManager.Instance.UpdateAsync(checkedInOutFileInfo.Node, process);
+					Process process = FileOpenUtilities.OpenFile(checkedOutFileInfo.FilePath);
+					await CheckedOutFilesManager.Instance.UpdateAsync(checkedOutFileInfo.Node, process);
 				}
 			}
 			catch (UtopiaException e)

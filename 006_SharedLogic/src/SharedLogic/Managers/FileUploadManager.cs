@@ -173,14 +173,14 @@ namespace SharedLogic.Managers
         async Task<UploadFileResponse> SendUploadFileRequestAsync(string nodeID, string filePath, string comment)
         {
             var fileInfo = new System.IO.FileInfo(filePath);
-            var NewFileVersionRequest = new UploadRequest()
+            var newFileVersionRequest = new UploadRequest()
             {
                 NodeID = nodeID,
                 Length = fileInfo.Length,
                 Comment = comment
             };
 
-            var uploadFileResponse = await new FileUploadController().RequestFileUploadAsync(new System.Collections.Generic.List<UploadRequest>() { NewFileVersionRequest });
+            var uploadFileResponse = await new FileUploadController().RequestFileUploadAsync(new System.Collections.Generic.List<UploadRequest>() { newFileVersionRequest });
             // Only one request is sent, so only the first response is used.
             return uploadFileResponse[0];
         }

@@ -36,9 +36,9 @@ namespace SharedLogic.Managers
             });
         }
 
-        public void TrackModels(IEnumerable<NodeModel> modelsToCheckout)
+        public void TrackModels(IEnumerable<NodeModel> models)
         {
-            foreach (var model in modelsToCheckout)
+            foreach (var model in models)
             {
                 TrackModel(model);
             }
@@ -48,7 +48,7 @@ namespace SharedLogic.Managers
         {
             // Each call adds another handler. A model tracked twice still yields one entry per
             // cycle because entries are keyed by Id.
-            model.PropertyChanged += ModelToCheckOut_PropertyChanged;
+            model.PropertyChanged += TrackedModel_PropertyChanged;
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace SharedLogic.Managers
             }
         }
 
-        void ModelToCheckOut_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        void TrackedModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             var model = sender as NodeModel;
             itemsToUpdateUI.TryAdd(model.Id, model);

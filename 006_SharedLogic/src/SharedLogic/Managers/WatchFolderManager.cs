@@ -36,7 +36,7 @@ namespace SharedLogic.Managers
         /// </summary>
         private WatchFolderManager()
         {
-            Task.Run(WatchCheckedOutFiles);
+            Task.Run(PollWatchFolder);
         }
 
         public static WatchFolderManager Instance { get; private set; }
@@ -107,7 +107,7 @@ namespace SharedLogic.Managers
             });
         }
 
-        private async Task WatchCheckedOutFiles()
+        private async Task PollWatchFolder()
         {
             while (true)
             {
