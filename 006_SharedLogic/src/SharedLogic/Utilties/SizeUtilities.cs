@@ -41,12 +41,12 @@ namespace SharedLogic.Utilties
 
         public static double ConvertBytesToGigabytes(long bytes)
         {
-           return (1d) * bytes / 1024 / 1024 / 1024;
+           return (1d) * bytes / Gbyte;
         }
 
         public static long ConvertGigabytesToBytes(long gigabytes)
         {
-            return gigabytes * 1024 * 1024 * 1024;
+            return gigabytes * Gbyte;
         }
     }
 }
