@@ -40,7 +40,7 @@ namespace UtopiaWindowsDesktopClient
         /// </summary>
         public void ChangeDomain(string url)
         {
-            SessionManager.Instance.DomainChangedAsync();
+            SessionManager.Instance.DomainChanged();
             EndpointSettingsManager.Instance.UtopiaEndpointUrl = url;
             EndpointSettingsManager.Instance.EndpointUrl = url;
             browser.Load(url);

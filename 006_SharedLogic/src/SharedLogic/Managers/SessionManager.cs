@@ -108,7 +108,7 @@ namespace SharedLogic.Managers
         /// <summary>
         /// Runs synchronously and only raises OnDomainChange, which stops the pending files loop.
         /// </summary>
-        public void DomainChangedAsync()
+        public void DomainChanged()
         {
             OnDomainChange?.Invoke();
         }

@@ -367,7 +367,7 @@ namespace BellaTo.PlatformSpecificManagers
         /// Both endpoint settings get the same URL before the web view navigates to it.
         /// </summary>
         void UpdateEndpointUrl(string url) {
-            SessionManager.Instance.DomainChangedAsync();
+            SessionManager.Instance.DomainChanged();
             EndpointSettingsManager.Instance.UtopiaEndpointUrl = url;
             EndpointSettingsManager.Instance.EndpointUrl = url;
             WebClientInteropManager.Instance.GoToUrl(url);
