@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Serilog;
 using SharedLogic.ClientApi.Utilities;
+using SharedLogic.Configuration;
 using SharedLogic.Managers;
 using System;
 using System.Collections.Generic;
@@ -61,10 +62,10 @@ namespace SharedLogic.ClientApi
 			using var response = context.Response;
 			try
 			{
-				bool isPublicMehtod = (bool?)ClientApiRouteUtilities.GetEndpoint(context.Request.Url.AbsolutePath)?.CustomAttributes
+				bool isPublicMethod = (bool?)ClientApiRouteUtilities.GetEndpoint(context.Request.Url.AbsolutePath)?.CustomAttributes
 					.FirstOrDefault(a => a.AttributeType == typeof(ClientApiRoute))
 					.ConstructorArguments.FirstOrDefault(n => n.ArgumentType == typeof(bool)).Value ?? true;
-				if (isPublicMehtod)
+				if (isPublicMethod)
 				{
 					if (!await RouteRequestAsync(context))
 					{
@@ -130,7 +131,7 @@ namespace SharedLogic.ClientApi
 			if(authUser == null || authUser.UserID != (SessionManager.Instance.GetAuthUser()?.UserID ?? -1))
 			{
 				UtopiaException ex = new UtopiaException(BelsaVan.Enums.ExceptionTypeEnum.Authentication);
-				Log.Fatal("AUTH_USER_NOT_AUTHENTICATED_ERROR", ex);
+				Log.Fatal(ErrorMessageTemplates.AUTH_USER_NOT_AUTHENTICATED_ERROR, ex);
 				throw ex;
 			}
 		}
@@ -150,9 +151,9 @@ namespace SharedLogic.ClientApi
 			var endpoint = ClientApiRouteUtilities.GetEndpoint(context.Request.Url.AbsolutePath);
 			if (endpoint != null)
 			{
-				object m = GetAPIController(context, endpoint);
+				object controller = GetAPIController(context, endpoint);
 				var args = GetEndpointParams(endpoint, context);
-				var res = endpoint.Invoke(m, args.ToArray());
+				var res = endpoint.Invoke(controller, args.ToArray());
 				if (res is Task task)
 				{
 					await task;

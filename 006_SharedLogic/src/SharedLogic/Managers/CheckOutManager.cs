@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using SharedLogic.Classes;
+using SharedLogic.Configuration;
 using SharedLogic.Enums;
 using SharedLogic.Interfaces;
 using SharedLogic.PlatformSpecificManagers;
@@ -72,7 +73,7 @@ namespace SharedLogic.Managers
 			else
 			{
 				// Only keep last one in queue
-				_nodeFileIdsToCheckOut.TryDequeue(out string tempNodeId);
+				_nodeFileIdsToCheckOut.TryDequeue(out _);
 				_nodeFileIdsToCheckOut.Enqueue(nodeId);
 			}
 		}
@@ -95,7 +96,7 @@ namespace SharedLogic.Managers
 			}
 			catch (Exception e)
 			{
-				Serilog.Log.Error(e, "CHECK_OUT_FILE_ERROR");
+				Serilog.Log.Error(e, ErrorMessageTemplates.CHECK_OUT_FILE_ERROR);
 				await DialogManager.Instance.DisplayAlertDialogAsync(
 					new DisplayDialogRequest()
 					{
@@ -114,19 +115,19 @@ namespace SharedLogic.Managers
 				// No local record means a full check-out; a record of a different file version, or
 				// a node with no check-out info, means asking before replacing; otherwise the
 				// existing local copy is reopened.
-				CheckedOutFileInfo checkedInOutFileInfo = await CheckedOutFilesManager.Instance.GetCheckedOutFileInfo(node.Id);
-				if (checkedInOutFileInfo == null)
+				CheckedOutFileInfo checkedOutFileInfo = await CheckedOutFilesManager.Instance.GetCheckedOutFileInfo(node.Id);
+				if (checkedOutFileInfo == null)
 				{
 					await CheckOutFileAsync(node);
 				}
-				else if (checkedInOutFileInfo.Node.FileInfo.Id != node.FileInfo.Id || node.CheckoutInfo == null)
+				else if (checkedOutFileInfo.Node.FileInfo.Id != node.FileInfo.Id || node.CheckoutInfo == null)
 				{
-					await HandleOldVersionCheckedOutAsync(node, checkedInOutFileInfo);
+					await HandleOldVersionCheckedOutAsync(node, checkedOutFileInfo);
 				}
 				else
 				{
-					Process process = FileOpenUtilities.OpenFile(checkedInOutFileInfo.FilePath);
-					await CheckedOutFilesManager.Instance.UpdateAsync(checkedInOutFileInfo.Node, process);
+					Process process = FileOpenUtilities.OpenFile(checkedOutFileInfo.FilePath);
+					await CheckedOutFilesManager.Instance.UpdateAsync(checkedOutFileInfo.Node, process);
 				}
 			}
 			catch (UtopiaException e)
@@ -142,7 +143,7 @@ namespace SharedLogic.Managers
 			}
 			catch (Exception e)
 			{
-				Serilog.Log.Error(e, "CHECK_OUT_FILE_ERROR");
+				Serilog.Log.Error(e, ErrorMessageTemplates.CHECK_OUT_FILE_ERROR);
 				await DialogManager.Instance.DisplayAlertDialogAsync(
 					new DisplayDialogRequest()
 					{

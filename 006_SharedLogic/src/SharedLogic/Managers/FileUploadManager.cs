@@ -1,4 +1,5 @@
 using SharedLogic.Classes;
+using SharedLogic.Configuration;
 using SharedLogic.Utilities;
 using System;
 using System.Threading.Tasks;
@@ -111,7 +112,7 @@ namespace SharedLogic.Managers
             }
             finally
             {
-                currentUploads.TryRemove(uploadIdentifier, out var fileStatus);
+                currentUploads.TryRemove(uploadIdentifier, out _);
             }
         }
 
@@ -151,7 +152,7 @@ namespace SharedLogic.Managers
             var isUtopiaException = e is UtopiaException;
             if (!isUtopiaException)
             {
-                Log.Fatal(e, "FILE_UPLOAD_ERROR");
+                Log.Fatal(e, ErrorMessageTemplates.FILE_UPLOAD_ERROR);
             }
 
             await DialogManager.Instance.DisplayAlertDialogAsync(new DisplayDialogRequest
@@ -172,14 +173,14 @@ namespace SharedLogic.Managers
         async Task<UploadFileResponse> SendUploadFileRequestAsync(string nodeID, string filePath, string comment)
         {
             var fileInfo = new System.IO.FileInfo(filePath);
-            var NewFileVersionRequest = new UploadRequest()
+            var newFileVersionRequest = new UploadRequest()
             {
                 NodeID = nodeID,
                 Length = fileInfo.Length,
                 Comment = comment
             };
 
-            var uploadFileResponse = await new FileUploadController().RequestFileUploadAsync(new System.Collections.Generic.List<UploadRequest>() { NewFileVersionRequest });
+            var uploadFileResponse = await new FileUploadController().RequestFileUploadAsync(new System.Collections.Generic.List<UploadRequest>() { newFileVersionRequest });
             // Only one request is sent, so only the first response is used.
             return uploadFileResponse[0];
         }
