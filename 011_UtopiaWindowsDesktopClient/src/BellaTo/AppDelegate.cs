@@ -18,6 +18,7 @@ using SharedLogic.Enums;
 using BellaTo.Utilities;
 using Newtonsoft.Json;
 using BellaTo.Classes;
+using BellaTo.Configuration;
 
 namespace BellaTo
 {
@@ -161,7 +162,7 @@ namespace BellaTo
             }
             catch (Exception e)
             {
-                Log.Error(e, "OPEN_FILE_ERROR");
+                Log.Error(e, LoggingMessageTemplates.OPEN_FILE_ERROR);
 
                 return false;
             }
@@ -173,14 +174,14 @@ namespace BellaTo
         /// </summary>
         private void CatchUnhandledException(object sender, UnhandledExceptionEventArgs exceptionEventArgs)
         {
-            Log.Fatal(exceptionEventArgs.ExceptionObject as Exception, "UNHANDLED_EXCEPTION_ERROR");
+            Log.Fatal(exceptionEventArgs.ExceptionObject as Exception, LoggingMessageTemplates.UNHANDLED_EXCEPTION_ERROR);
 
             DisplayUnhandledExceptionAlert(exceptionEventArgs.ExceptionObject as Exception);
         }
 
         private void CatchUnobservedTaskException(object sender, UnobservedTaskExceptionEventArgs exceptionEventArgs)
         {
-            Log.Fatal(exceptionEventArgs.Exception, "UNHANDLED_EXCEPTION_ERROR");
+            Log.Fatal(exceptionEventArgs.Exception, LoggingMessageTemplates.UNHANDLED_EXCEPTION_ERROR);
 
             DisplayUnhandledExceptionAlert(exceptionEventArgs.Exception);
         }

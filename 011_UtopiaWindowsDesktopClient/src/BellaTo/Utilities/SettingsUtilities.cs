@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using AppKit;
+using BellaTo.Configuration;
 using CoreGraphics;
 using Foundation;
 using SharedLogic.Managers;
@@ -24,7 +25,7 @@ namespace BellaTo.Utilities
                 }
                 catch (Exception e)
                 {
-                    Serilog.Log.Error(e, "SAVE_MAIN_WINDOW_PLACEMENT_ERROR");
+                    Serilog.Log.Error(e, LoggingMessageTemplates.SAVE_MAIN_WINDOW_PLACEMENT_ERROR);
                 }
             });
         }
@@ -50,7 +51,7 @@ namespace BellaTo.Utilities
             }
             catch (Exception e)
             {
-                Serilog.Log.Error(e, "SET_MAIN_WINDOW_PLACEMENT_ERROR");
+                Serilog.Log.Error(e, LoggingMessageTemplates.SET_MAIN_WINDOW_PLACEMENT_ERROR);
             }
         }
     }

@@ -1,5 +1,6 @@
 using Serilog;
 using SharedLogic.Classes;
+using SharedLogic.Configuration;
 using SharedLogic.Enums;
 using SharedLogic.Interfaces;
 using SharedLogic.Managers;
@@ -66,7 +67,7 @@ namespace UtopiaWindowsDesktopClient.Managers
             }
             catch (Exception ex)
             {
-                Log.Fatal(ex, "IMPORT_FILE_UPLOAD_ERROR");
+                Log.Fatal(ex, ErrorMessageTemplates.IMPORT_FILE_UPLOAD_ERROR);
             }
         }
 
@@ -161,7 +162,7 @@ namespace UtopiaWindowsDesktopClient.Managers
                 }
                 catch (Exception ex)
                 {
-                    Log.Fatal(ex, "IMPORT_FILE_ADD_ERROR");
+                    Log.Fatal(ex, ErrorMessageTemplates.IMPORT_FILE_ADD_ERROR);
                 }
             }
         }
@@ -207,7 +208,7 @@ namespace UtopiaWindowsDesktopClient.Managers
             }
             catch (Exception e)
             {
-                Log.Fatal(e, "ARCHIVE_IMPORT_FOLDER_ERROR");
+                Log.Fatal(e, ErrorMessageTemplates.ARCHIVE_IMPORT_FOLDER_ERROR);
             }
         }
 
