@@ -28,8 +28,8 @@ namespace UtopiaWindowsDesktopClient.Classes
         /// <summary>
         /// FILEDESCRIPTORW is 592 bytes; its cFileName (260 WCHARs) starts at byte 72.
         /// </summary>
-        private const int FileDescriptorSize = 592;
-        private const int FileNameOffset = 72;
+        internal const int FileDescriptorSize = 592;
+        internal const int FileNameOffset = 72;
         private const int MaxFileNameLength = 259;
         private const uint FD_PROGRESSUI = 0x4000;
         private const uint FD_UNICODE = 0x80000000;

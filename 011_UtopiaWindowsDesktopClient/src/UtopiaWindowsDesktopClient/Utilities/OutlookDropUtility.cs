@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using System.Text;
 using System.Windows;
+using UtopiaWindowsDesktopClient.Classes;
 using IComDataObject = System.Runtime.InteropServices.ComTypes.IDataObject;
 
 namespace UtopiaWindowsDesktopClient.Utilities
@@ -18,10 +19,9 @@ namespace UtopiaWindowsDesktopClient.Utilities
         private const string FileContentsFormat = "FileContents";
 
         /// <summary>
-        /// FILEDESCRIPTORW is 592 bytes; its cFileName (260 WCHARs) starts at byte 72.
+        /// A FILEDESCRIPTORW's cFileName is 260 WCHARs; the descriptor's size and the name's offset are
+        /// VirtualFileDataObject's, which writes the same layout.
         /// </summary>
-        private const int FileDescriptorSize = 592;
-        private const int FileNameOffset = 72;
         private const int FileNameBytes = 520;
         private const uint STGM_READWRITE = 0x0002;
         private const uint STGM_SHARE_EXCLUSIVE = 0x0010;
@@ -51,7 +51,7 @@ namespace UtopiaWindowsDesktopClient.Utilities
                 var names = new string[count];
                 for (int i = 0; i < count; i++)
                 {
-                    string name = Encoding.Unicode.GetString(block, 4 + i * FileDescriptorSize + FileNameOffset, FileNameBytes);
+                    string name = Encoding.Unicode.GetString(block, 4 + i * VirtualFileDataObject.FileDescriptorSize + VirtualFileDataObject.FileNameOffset, FileNameBytes);
                     int end = name.IndexOf('\0');
                     names[i] = end < 0 ? name : name.Substring(0, end);
                 }
